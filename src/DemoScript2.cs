@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class DemoScript2 : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

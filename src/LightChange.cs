@@ -1,0 +1,32 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// Cycles the light colour red, green, blue and back forever.
+/// </summary>
+public class LightChange : MonoBehaviour {
+
+    Light slight;
+	// Use this for initialization
+	void Start () {
+
+        slight = GetComponent<Light>();
+
+        Sequence seq = DOTween.Sequence();
+        seq.Append(slight
+              .DOColor(Color.red, 0.5f));
+        seq.Append(slight
+              .DOColor(Color.green, 0.5f));
+        seq.Append(slight
+              .DOColor(Color.blue, 0.5f));
+        // -1 loops forever; Yoyo plays the sequence back in reverse instead of jumping from blue
+        // to red.
+        seq.SetLoops(-1, LoopType.Yoyo);
+
+    }
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class Replace : MonoBehaviour
+{
+
+    public GameObject replaceObj;
+
+    void Awake()
+    {
+        Debug.Log("xdcfds");
+        // Drops to y = 0, spawns replaceObj in its place under the same parent, then removes
+        // itself.
+        transform.position = new Vector3(transform.position.x, 0, transform.position.z);
+        GameObject obj = (GameObject)Instantiate(replaceObj, transform.position, transform.rotation);
+        obj.transform.parent = transform.parent;
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using UnityEngine.EventSystems;
+
+public class SoundSetting : MonoBehaviour
+{
+    public Toggle music;
+    public Toggle sound;
+
+    // Use this for initialization
+    void Start()
+    {
+
+        // Toggles are only switched off here, and only when a volume is exactly 0. Otherwise they
+        // keep their scene state.
+        var volume = PersistentAudioSettings.MixerVolume;
+        if (volume == 0)
+        {
+            sound.isOn = false;
+        }
+
+        var volume2 = PersistentAudioSettings.MusicVolume;
+        if (volume2 == 0)
+        {
+            music.isOn = false;
+        }
+    }
+    /// <summary>
+    /// The toggle maps only to full volume 1 or to silence 0.
+    /// </summary>
+    public void OnSound(bool ison)
+    {
+        if (ison)
+        {
+            PersistentAudioSettings.MixerVolume = 1;
+        }
+        else
+        {
+            PersistentAudioSettings.MixerVolume = 0;
+        }
+    }
+    public void OnMusic(bool ison)
+    {
+        if (ison)
+        {
+            PersistentAudioSettings.MusicVolume = 1;
+        }
+        else
+        {
+            PersistentAudioSettings.MusicVolume = 0;
+        }
+    }
+
+}
