@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ExtensityMethodLib;
+using ExtensityMethodLibrary;
 
 public class CarPerformanceConfigure : MonoBehaviour {
 	public RCCCarControllerV2[] cars;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GoogleAnalytics;
 
 public class LevelIcon : MonoBehaviour {
 

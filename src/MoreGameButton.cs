@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using GoogleAnalytics;
 
 public class MoreGameButton : MonoBehaviour, IPointerUpHandler {
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using GameDataEditor;
 using UnityEngine;
 using UnityStandardAssets.CrossPlatformInput;
-using MSLuosi;
 
 /// <summary>
 /// Applies the saved paint and wheel choice for CarName to this car's materials and meshes, and

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Mellis;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RengeGames.HealthBars;
 using UnityEngine.UI;
 using UnityStandardAssets.CrossPlatformInput;
 using DG.Tweening;
