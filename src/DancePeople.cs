@@ -59,7 +59,7 @@ public class DancePeople : MonoBehaviour {
 
         return walkTime;
     }
-    public void WalkToTarget(Transform[] points,bool isGetIn,bool startWalk,bool setInitPosition)
+    public void WalkToTarget(Transform[] points,bool isGetIn = true,bool startWalk = false,bool setInitPosition = false)
     {
         walkPoints = points;
         inGetOnState = isGetIn;

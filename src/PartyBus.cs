@@ -208,6 +208,15 @@ public class PartyBus : MonoBehaviour
         }
     }
 	
+    // The player's bus hands its collisions to the level's rule, which turns barrier hits into complaints.
+    void OnCollisionEnter(Collision collision)
+    {
+        if (!isBarrier && CarParkGameRule.instanse != null)
+        {
+            CarParkGameRule.instanse.OnCollisionEnterbarrier(collision, collision.relativeVelocity);
+        }
+    }
+
 	// Update is called once per frame
 	void Update () {
 

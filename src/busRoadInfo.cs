@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using DG.Tweening;
 
 /// <summary>
 /// Bus-side data: door paths for boarding and alighting for both parking directions, and the
