@@ -3,20 +3,10 @@ using System.Collections.Generic;
 
 /// <summary>
 /// The garage's car choice: nowCar indexes carShows, one show model per car, and
-/// GarageCameraControl and GaragePlaneControl bring the shown model to it. The buttons step it.
+/// GarageCameraControl and GaragePlaneControl bring the shown model to it.
 /// </summary>
 public class Garage : MonoBehaviour
 {
     public int nowCar;
     public List<GameObject> carShows = new List<GameObject>();
-
-    public void NextCar()
-    {
-        nowCar = (nowCar + 1) % carShows.Count;
-    }
-
-    public void PreviousCar()
-    {
-        nowCar = (nowCar + carShows.Count - 1) % carShows.Count;
-    }
 }

@@ -31,16 +31,6 @@ public class PageSelect : MonoBehaviour
         }
     }
 
-    public void NextPage()
-    {
-        nowPage = Mathf.Min(nowPage + 1, maxPage - 1);
-    }
-
-    public void PreviousPage()
-    {
-        nowPage = Mathf.Max(nowPage - 1, 0);
-    }
-
     protected void Update()
     {
         float x = Mathf.MoveTowards(content.anchoredPosition.x, -nowPage * pageWidth, moveSpeed * Time.deltaTime);
