@@ -1,19 +1,99 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-class Program {
-    static void Main() {
+
+/// <summary>
+/// The host's part: builds the scenes the shown way asks for, steps frames and feeds input as a player
+/// would (Play on the cover, help, level select, level 1 driven stop by stop to its win, back to the
+/// level select), and prints what the screens show.
+/// </summary>
+class Program
+{
+    static void Main()
+    {
         Host.Reset();
-        Host.RegisterScene("Help", () => { new GameObject("HelpRoot"); });
-        var go = new GameObject("Cover");
-        var music = new GameObject("m").AddComponent<Toggle>();
-        var sound = new GameObject("s").AddComponent<Toggle>();
-        var c = go.AddComponent<Cover>(); c.music = music; c.sound = sound;
-        Host.Step(3);
-        Console.WriteLine("Main: " + (GameObject.Find("Main") != null) + " keys " + global::Main.Sington().GetKeysBySchema("LevelData").Count);
-        c.OnPlayer();
-        Host.RunFor(3f);
-        Console.WriteLine("level: " + Application.loadedLevelName + " help " + (GameObject.Find("HelpRoot")!=null));
-        foreach (var e in Host.Exceptions) Console.WriteLine(e);
+        LevelScene.Register();
+        Host.RegisterScene("Cover", () =>
+        {
+            Cover cover = LevelScene.Add<Cover>("Cover");
+            cover.music = LevelScene.Add<Toggle>("Music", cover.transform);
+            cover.sound = LevelScene.Add<Toggle>("Sound", cover.transform);
+        });
+        Host.RegisterScene("Help", () => LevelScene.Add<HelpUI>("Help"));
+        Host.RegisterScene("LevelSelect", BuildLevelSelect);
+
+        Application.LoadLevel("Cover");
+        LevelScene.Step();
+        Console.WriteLine("Cover: Play (first run)");
+        UnityEngine.Object.FindObjectOfType<Cover>().OnPlayer();
+        Go("Help");
+        Console.WriteLine("Help: Level");
+        UnityEngine.Object.FindObjectOfType<HelpUI>().OnLevel();
+        Go("LevelSelect");
+        PrintIcons().First(icon => icon.level == 1).OnClick();
+        Go("ingameDay");
+        LevelScene.Step(60);
+
+        CarParkGameRule rule = CarParkGameRule.instanse;
+        CarParkUICtrl ui = rule.uiCtrl;
+        LevelScene.PlayLevel(false, what => Console.WriteLine("  {0,-18} timer {1}  fee {2}  total {3}  complaint {4}  passengers {5}",
+            what, ui.gameTimeText.text, ui.currentFeeCountText.text, ui.countTotalText.text, rule.currentComplaintValue, ui.goodText.text));
+        Console.WriteLine("Win panel: stars {0} coins {1} ({2} a star), fee {3} -> bonus {4}, total {5}; coins now {6}",
+            ui.starCountText.text, ui.starBonusText.text, ui.starRatioText.text, ui.goodCountText.text, ui.goodBonusText.text,
+            ui.totalBonus.text, global::Main.Sington().GetUserData().money);
+
+        Console.WriteLine("Win panel: Menu; Cover: Help; Help: Level");
+        rule.OnMenu();
+        Go("Cover");
+        UnityEngine.Object.FindObjectOfType<Cover>().OnHelp();
+        Go("Help");
+        UnityEngine.Object.FindObjectOfType<HelpUI>().OnLevel();
+        Go("LevelSelect");
+        PrintIcons();
+        foreach (Exception e in Host.Exceptions)
+        {
+            Console.WriteLine(e);
+        }
+    }
+
+    static void Go(string scene)
+    {
+        LevelScene.WaitFor(() => Application.loadedLevelName == scene, 500);
+        LevelScene.Step(2);
+        Console.WriteLine("-> " + Application.loadedLevelName);
+    }
+
+    static LevelIcon[] PrintIcons()
+    {
+        LevelIcon[] icons = UnityEngine.Object.FindObjectsOfType<LevelIcon>().OrderBy(icon => icon.level).ToArray();
+        foreach (LevelIcon icon in icons)
+        {
+            Console.WriteLine("  Level {0}: {1}", icon.level, icon.islock ? "locked" : "open, stars " +
+                icon.stars.Count(star => star.gameObject.activeSelf) + "/3 '" + icon.levelText.normalText.text + "'");
+        }
+        return icons;
+    }
+
+    /// <summary>
+    /// The level select: the pager over a content holding the icon template (number, lock, three stars).
+    /// </summary>
+    static void BuildLevelSelect()
+    {
+        LevelSelect select = LevelScene.Add<LevelSelect>("LevelSelect");
+        select.pageSelect = LevelScene.Add<SelectType1>("Pager", select.transform);
+        select.pageSelect.content = LevelScene.Add<Image>("Content", select.transform).rectTransform;
+        LevelIcon icon = LevelScene.Add<LevelIcon>("Level", select.pageSelect.content);
+        LevelScene.Fill(icon);
+        icon.levelText = LevelScene.Add<ImageNumberFont>("Number", icon.transform);
+        icon.levelText.normalText = LevelScene.Add<Text>("Text", icon.transform);
+        icon.levelText.elementImages = new Image[0];
+        icon.stars = new Image[3];
+        for (int i = 0; i < 3; i++)
+        {
+            icon.stars[i] = LevelScene.Add<Image>("Star" + i, icon.star.transform);
+        }
+        select.maker = LevelScene.Add<LevelListMaker>("Maker", select.transform);
+        select.maker.template = icon.gameObject;
     }
 }

@@ -625,6 +625,7 @@ public class CarParkGameRule : MonoBehaviour {
     }
     public void OnNextLevel()
     {
+        Time.timeScale = 1;
         if (Main.Sington().GetNowLevelData(Main.Sington().GetUserData().nowlevel + 1) == null)
         {
             Loading.LoadScene("Cover", "Loading");
