@@ -128,9 +128,9 @@ public class ZombieArea : MonoBehaviour
         if (resultPointTemp != null)
         {
             // The zombie's own old point is released before it walks off.
-            if (resultPointTemp.currentZombie == targetZombie)
+            if (targetZombie.zombieTargetPoint.currentZombie == targetZombie)
             {
-                resultPointTemp.currentZombie = null;
+                targetZombie.zombieTargetPoint.currentZombie = null;
             }
             targetZombie.WalkToZombieTargetPoint(resultPointTemp);
             resultPointTemp.currentZombie = targetZombie;

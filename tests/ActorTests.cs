@@ -305,7 +305,7 @@ public class ActorTests
     }
 
     [Fact]
-    public void Zombie_area_caps_at_half_its_points_waits_with_no_free_point_and_sets_growl_sound()
+    public void Zombie_area_caps_at_half_its_points_waits_with_no_free_point_frees_the_old_point_and_sets_growl_sound()
     {
         Host.Reset();
         PersistentAudioSettings.MixerVolume = 0;
@@ -321,6 +321,12 @@ public class ActorTests
         Assert.InRange(a.nextActionLeftTime, 1.9f, 5f);
         Assert.True(a.growlAudioSource.mute && a.hurtAudioSource.mute);
         Assert.Equal((10 - Flat(player.position, a.transform.position)) / 8, a.growlAudioSource.volume, 3);
+        // A zombie that takes a free point gives up the one it had.
+        ZombieTargetPoint oldPoint = a.zombieTargetPoint;
+        area.createPointList[2].currentZombie = null;
+        area.GetEmptyZombieTargetPoint(a);
+        Assert.False(oldPoint.isOccupied);
+        Assert.Same(a, area.createPointList[2].currentZombie);
         Assert.Empty(Host.Exceptions);
     }
 
