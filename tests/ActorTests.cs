@@ -176,6 +176,7 @@ public class ActorTests
     public void Zombies_fill_near_player_walk_hide_attack_and_die_on_a_vehicle()
     {
         Host.Reset();
+        Random.InitState(3);
         var player = Point(0, 0);
         var area = ZombieWorld(player);
         Host.Step(10);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public enum CurvyClamping { Clamp, Loop }
-public enum CurvyInterpolation { Linear }
+public enum CurvyInterpolation { }
 
 public class CurvySplineSegment : MonoBehaviour
 {

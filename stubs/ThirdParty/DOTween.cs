@@ -10,7 +10,7 @@ namespace DG.Tweening
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
     public enum Ease { Linear, OutQuad, InOutQuad, InOutSine }
-    public enum LoopType { Restart, Yoyo }
+    public enum LoopType { Yoyo = 1 }
     public enum UpdateType { Normal }
 
     public class Tween

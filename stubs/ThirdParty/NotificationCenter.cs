@@ -1,5 +1,5 @@
 // Stand-in for the NotificationCenter script asset: posting sends the named message, with a Notification
-// carrying sender, name and data, to every live observer of that name. One centre per world.
+// carrying the data, to every live observer of that name. One centre per world.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,16 +24,14 @@ public class NotificationCenter
         List<Component> list;
         if (!observers.TryGetValue(aName, out list)) return;
         list.RemoveAll(o => o == null);
-        Notification note = new Notification(aSender, aName, aData);
+        Notification note = new Notification(aData);
         foreach (Component o in list.ToArray())
             if (o != null) o.SendMessage(aName, note, SendMessageOptions.DontRequireReceiver);
     }
 
     public class Notification
     {
-        public Component sender;
-        public string name;
         public Hashtable data;
-        public Notification(Component aSender, string aName, Hashtable aData) { sender = aSender; name = aName; data = aData; }
+        public Notification(Hashtable aData) { data = aData; }
     }
 }

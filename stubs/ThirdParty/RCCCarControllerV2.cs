@@ -21,7 +21,7 @@ public class RCCCarControllerV2 : MonoBehaviour
     public float acceleration = 4f;     // m/s² at full motor input
     public float brakeDeceleration = 10f;
     public float wheelbase = 3f;
-    public Transform COM, FrontLeftWheelTransform, FrontRightWheelTransform, RearLeftWheelTransform, RearRightWheelTransform;
+    public Transform COM, FrontLeftWheelTransform, RearLeftWheelTransform;
     public WheelCollider FrontLeftWheelCollider, FrontRightWheelCollider, RearLeftWheelCollider, RearRightWheelCollider;
 
     // Speed in km/h, and signed speed along the car's forward in m/s.

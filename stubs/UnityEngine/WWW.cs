@@ -16,7 +16,6 @@ namespace UnityEngine
 
         readonly Task task;
         byte[] data = new byte[0];
-        string err;
 
         public WWW(string url)
         {
@@ -25,7 +24,6 @@ namespace UnityEngine
 
         public bool isDone { get { return task.IsCompleted; } }
         public override bool keepWaiting { get { return !task.IsCompleted; } }
-        public string error { get { return isDone ? err : null; } }
         public byte[] bytes { get { return isDone ? data : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
@@ -46,12 +44,9 @@ namespace UnityEngine
             try
             {
                 using (HttpResponseMessage r = await client.GetAsync(address))
-                {
                     data = await r.Content.ReadAsByteArrayAsync();
-                    if (!r.IsSuccessStatusCode) err = (int)r.StatusCode + " " + r.ReasonPhrase;
-                }
             }
-            catch (Exception e) { err = e.Message; }
+            catch (Exception) { }
         }
     }
 }

@@ -52,7 +52,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     public static class PlayerPrefs
@@ -68,7 +67,5 @@ namespace UnityEngine
         public static void SetString(string key, string value) { store[key] = value; }
         public static bool HasKey(string key) { return store.ContainsKey(key); }
         public static void DeleteKey(string key) { store.Remove(key); }
-        public static void DeleteAll() { store.Clear(); }
-        public static void Save() { }
     }
 }

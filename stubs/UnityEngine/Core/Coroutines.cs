@@ -12,14 +12,7 @@ namespace UnityEngine
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal int frame;
-        internal float until;
         internal bool done;
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }

@@ -85,11 +85,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return First<T>(Search(typeof(T), 0, true)); }
         public Component GetComponent(Type type) { return First<Component>(Search(type, 0, true)); }
-        public T[] GetComponents<T>() { return All<T>(Search(typeof(T), 0, true)); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return First<T>(Search(typeof(T), 1, includeInactive)); }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return First<Component>(Search(type, 1, includeInactive)); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return All<T>(Search(typeof(T), 1, includeInactive)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return All<Component>(Search(type, 1, includeInactive)); }
         public T GetComponentInParent<T>() { return First<T>(Search(typeof(T), 2, false)); }
 
         public static GameObject Find(string name)
@@ -105,7 +102,6 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
@@ -123,18 +119,11 @@ namespace UnityEngine
         public Transform transform { get { return go.transform; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public bool CompareTag(string t) { return go.tag == t; }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) { return go.GetComponentInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
-        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             go.SendMessage(methodName, value, options);
@@ -166,13 +155,9 @@ namespace UnityEngine
         {
             Host.invokes.Add(new Host.Timer(this, methodName, time, repeatRate));
         }
-        public void CancelInvoke() { Host.invokes.RemoveAll(t => t.owner == this); }
         public void CancelInvoke(string methodName) { Host.invokes.RemoveAll(t => t.owner == this && t.method == methodName); }
-        public bool IsInvoking(string methodName) { return Host.invokes.Exists(t => t.owner == this && t.method == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, routine); }
-        public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -302,7 +302,6 @@ namespace UnityEngine
                 if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
                 c.wait = y;
                 c.frame = Time.frameCount;
-                if (y is WaitForSeconds) c.until = Time.time + ((WaitForSeconds)y).seconds;
                 return;
             }
         }
@@ -319,7 +318,6 @@ namespace UnityEngine
                 if (w is WaitForEndOfFrame) ready = phase == 2;
                 else if (w is WaitForFixedUpdate) ready = phase == 1;
                 else if (phase != 0 || Time.frameCount <= c.frame) ready = false;
-                else if (w is WaitForSeconds) ready = Time.time >= c.until - 1e-5f;
                 else if (w is Coroutine) ready = ((Coroutine)w).done;
                 else if (w is CustomYieldInstruction) ready = !((CustomYieldInstruction)w).keepWaiting;
                 else ready = true;

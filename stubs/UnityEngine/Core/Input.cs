@@ -1,14 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine): keys, mouse buttons and position as the host sets them.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode
-    {
-        None = 0, Return = 13, Escape = 27, Space = 32,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
-    }
+    public enum KeyCode { Return = 13, Escape = 27, C = 99, Q = 113, V = 118 }
 
     public static class Input
     {
@@ -16,12 +11,9 @@ namespace UnityEngine
         static readonly HashSet<object> held = new HashSet<object>(), down = new HashSet<object>(), up = new HashSet<object>();
         public static Vector3 mousePosition { get; set; }
 
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetMouseButton(int button) { return held.Contains(button); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(button); }
-        public static bool GetMouseButtonUp(int button) { return up.Contains(button); }
 
         static void Set(object what, bool pressed)
         {

@@ -34,7 +34,6 @@ namespace UnityEngine
             get { return rotation * Vector3.forward; }
             set { if (value.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(value); }
         }
-        public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p)
@@ -49,7 +48,6 @@ namespace UnityEngine
         }
         static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void Translate(Vector3 t, Space relativeTo = Space.Self) { position += relativeTo == Space.Self ? TransformDirection(t) : t; }
         public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }

@@ -6,28 +6,18 @@ namespace UnityEngine.EventSystems
         public virtual bool IsActive() { return isActiveAndEnabled; }
     }
 
-    public class EventSystem : UIBehaviour
-    {
-        public static EventSystem current { get; set; }
-        void OnEnable() { current = this; }
-    }
+    public class EventSystem : UIBehaviour { }
 
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public Vector2 delta { get; set; }
         public InputButton button { get; set; }
-        public int pointerId { get; set; }
     }
 
     public interface IEventSystemHandler { }

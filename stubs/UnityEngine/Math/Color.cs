@@ -8,19 +8,13 @@ namespace UnityEngine
     {
         public float r, g, b, a;
         public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white { get { return new Color(1, 1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0, 1); } }
         public static Color red { get { return new Color(1, 0, 0, 1); } }
         public static Color green { get { return new Color(0, 1, 0, 1); } }
         public static Color blue { get { return new Color(0, 0, 1, 1); } }
         public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
         public static Color cyan { get { return new Color(0, 1, 1, 1); } }
-        public static Color magenta { get { return new Color(1, 0, 1, 1); } }
-        public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-        public static Color grey { get { return gray; } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
 
         public static Color Lerp(Color a, Color b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
         public static Color LerpUnclamped(Color a, Color b, float t)
@@ -28,12 +22,7 @@ namespace UnityEngine
             return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
         }
 
-        public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
-        public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
-        public static Color operator *(Color x, Color y) { return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a); }
         public static Color operator *(Color x, float f) { return new Color(x.r * f, x.g * f, x.b * f, x.a * f); }
-        public static Color operator *(float f, Color x) { return x * f; }
-        public static Color operator /(Color x, float f) { return new Color(x.r / f, x.g / f, x.b / f, x.a / f); }
         /// <summary>Approximate, as Unity: equal when the channels differ by less than about 1e-5.</summary>
         public static bool operator ==(Color x, Color y)
         {
@@ -63,11 +52,6 @@ namespace UnityEngine
         static byte ToByte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
         public static implicit operator Color32(Color c) { return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a)); }
         public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-        public static Color32 Lerp(Color32 x, Color32 y, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color32((byte)(x.r + (y.r - x.r) * t), (byte)(x.g + (y.g - x.g) * t), (byte)(x.b + (y.b - x.b) * t), (byte)(x.a + (y.a - x.a) * t));
-        }
         public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
     }
 }

@@ -59,7 +59,6 @@ namespace UnityEngine
             float m = (float)Math.Sqrt(Dot(q, q));
             return m < Mathf.Epsilon ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
         }
-        public Quaternion normalized { get { return Normalize(this); } }
 
         /// <summary>Angle in degrees (0..180) between two rotations.</summary>
         public static float Angle(Quaternion a, Quaternion b)
@@ -115,7 +114,6 @@ namespace UnityEngine
             return Normalize(new Quaternion(c.x, c.y, c.z, 1 + d));
         }
 
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
         public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
@@ -137,13 +135,6 @@ namespace UnityEngine
             if (angle == 0) return to;
             return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
         }
-        public void ToAngleAxis(out float angle, out Vector3 axis)
-        {
-            Quaternion q = Normalize(this); if (q.w < 0) q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-            angle = (float)(2 * Math.Acos(Math.Min(q.w, 1f)) * Mathf.Rad2Deg);
-            axis = new Vector3(q.x, q.y, q.z).normalized;
-            if (axis.sqrMagnitude == 0) axis = Vector3.right;
-        }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
@@ -160,8 +151,6 @@ namespace UnityEngine
             Vector3 t = 2 * Vector3.Cross(u, v);
             return v + q.w * t + Vector3.Cross(u, t);
         }
-        public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-        public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
         public override bool Equals(object o)
         {

@@ -11,42 +11,11 @@ namespace UnityEngine
 
         public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 one { get { return new Vector2(1, 1); } }
-        public static Vector2 up { get { return new Vector2(0, 1); } }
-        public static Vector2 down { get { return new Vector2(0, -1); } }
-        public static Vector2 left { get { return new Vector2(-1, 0); } }
-        public static Vector2 right { get { return new Vector2(1, 0); } }
 
-        public float this[int i]
-        {
-            get { return i == 0 ? x : i == 1 ? y : throw new IndexOutOfRangeException(); }
-            set { if (i == 0) x = value; else if (i == 1) y = value; else throw new IndexOutOfRangeException(); }
-        }
         public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
-        public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-        public void Normalize() { this = normalized; }
-        public void Set(float x, float y) { this.x = x; this.y = y; }
-
-        public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-        public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-        public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
-        public static Vector2 MoveTowards(Vector2 cur, Vector2 target, float maxDelta)
-        {
-            Vector2 d = target - cur; float m = d.magnitude;
-            return m <= maxDelta || m == 0 ? target : cur + d / m * maxDelta;
-        }
 
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-        public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-        public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-        public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
-        public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
         public override bool Equals(object o) { return o is Vector2 && ((Vector2)o).x.Equals(x) && ((Vector2)o).y.Equals(y); }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
@@ -61,16 +30,12 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) { this.x = x; this.y = y; z = 0; }
 
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-        public static Vector3 down { get { return new Vector3(0, -1, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 
         public float this[int i]
         {
@@ -80,9 +45,6 @@ namespace UnityEngine
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
         public Vector3 normalized { get { return Normalize(this); } }
-        public void Normalize() { this = Normalize(this); }
-        public void Set(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
 
         public static Vector3 Normalize(Vector3 v) { float m = v.magnitude; return m > 1e-5f ? v / m : zero; }
         public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
@@ -94,11 +56,6 @@ namespace UnityEngine
         public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
-        public static Vector3 MoveTowards(Vector3 cur, Vector3 target, float maxDelta)
-        {
-            Vector3 d = target - cur; float m = d.magnitude;
-            return m <= maxDelta || m == 0 ? target : cur + d / m * maxDelta;
-        }
         /// <summary>Unsigned angle in degrees, 0..180.</summary>
         public static float Angle(Vector3 a, Vector3 b)
         {

@@ -1,61 +1,38 @@
 // Stand-in for the Unity engine (UnityEngine): Physics (raycasts against collider boxes, the physics step,
-// trigger and collision messages), RaycastHit, Collision, ContactPoint.
+// trigger and collision messages), RaycastHit, Collision.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+    public enum QueryTriggerInteraction { UseGlobal = 0, Collide = 2 }
 
     public struct RaycastHit
     {
-        internal Vector3 m_Point, m_Normal;
+        internal Vector3 m_Point;
         internal float m_Distance;
         internal Collider m_Collider;
         public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-        public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-        public float distance { get { return m_Distance; } set { m_Distance = value; } }
         public Collider collider { get { return m_Collider; } }
-        public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
-        /// <summary>The rigidbody's transform when there is one, else the collider's.</summary>
-        public Transform transform
-        {
-            get { Rigidbody r = rigidbody; return r != null ? r.transform : m_Collider != null ? m_Collider.transform : null; }
-        }
-    }
-
-    public struct ContactPoint
-    {
-        internal Vector3 m_Point, m_Normal;
-        internal Collider m_This, m_Other;
-        public Vector3 point { get { return m_Point; } }
-        /// <summary>Points from the other collider towards this one.</summary>
-        public Vector3 normal { get { return m_Normal; } }
-        public Collider thisCollider { get { return m_This; } }
-        public Collider otherCollider { get { return m_Other; } }
     }
 
     /// <summary>What one side of a collision is told about the other side.</summary>
     public class Collision
     {
         internal Collider m_Collider;
-        internal ContactPoint[] m_Contacts = new ContactPoint[0];
         public Collider collider { get { return m_Collider; } }
         public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
         /// <summary>The other side's rigidbody object when it has one, else its collider's.</summary>
         public GameObject gameObject { get { Rigidbody r = rigidbody; return r != null ? r.gameObject : m_Collider != null ? m_Collider.gameObject : null; } }
-        public Transform transform { get { GameObject g = gameObject; return g != null ? g.transform : null; } }
         /// <summary>This side's rigidbody velocity minus the other side's.</summary>
         public Vector3 relativeVelocity { get; internal set; }
-        public ContactPoint[] contacts { get { return m_Contacts; } }
     }
 
     public static class Physics
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         public static bool queriesHitTriggers = true;
 
@@ -74,27 +51,6 @@ namespace UnityEngine
             List<RaycastHit> hits = Cast(origin, direction, maxDistance, layerMask, q);
             hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
             return hits.Count > 0;
-        }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-        {
-            return Raycast(ray.origin, ray.direction, maxDistance, layerMask, q);
-        }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, q);
-        }
-        /// <summary>All hits, nearest first.</summary>
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-        {
-            return Cast(origin, direction, maxDistance, layerMask, q).ToArray();
-        }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
-        {
-            return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, q);
         }
 
         static List<RaycastHit> Cast(Vector3 o, Vector3 dir, float max, int mask, QueryTriggerInteraction q)
@@ -115,10 +71,9 @@ namespace UnityEngine
         {
             hit = new RaycastHit();
             dir = dir.normalized;
-            float enter, exit; int axis;
-            if (dir.sqrMagnitude == 0 || !c.bounds.Slab(o, dir, out enter, out exit, out axis) || enter < 0 || enter > max) return false;
-            Vector3 n = Vector3.zero; n[axis] = dir[axis] > 0 ? -1 : 1;
-            hit.m_Point = o + dir * enter; hit.m_Normal = n; hit.m_Distance = enter; hit.m_Collider = c;
+            float enter, exit;
+            if (dir.sqrMagnitude == 0 || !c.bounds.Slab(o, dir, out enter, out exit) || enter < 0 || enter > max) return false;
+            hit.m_Point = o + dir * enter; hit.m_Distance = enter; hit.m_Collider = c;
             return true;
         }
 
@@ -202,8 +157,8 @@ namespace UnityEngine
             }
             else
             {
-                Send(p.a, "OnCollision" + phase, MakeCollision(p.a, p.b, phase != "Exit"));
-                Send(p.b, "OnCollision" + phase, MakeCollision(p.b, p.a, phase != "Exit"));
+                Send(p.a, "OnCollision" + phase, MakeCollision(p.a, p.b));
+                Send(p.b, "OnCollision" + phase, MakeCollision(p.b, p.a));
             }
         }
 
@@ -217,20 +172,11 @@ namespace UnityEngine
             if (r != null && r.gameObject != g) r.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
         }
 
-        static Collision MakeCollision(Collider self, Collider other, bool withContact)
+        static Collision MakeCollision(Collider self, Collider other)
         {
             Collision c = new Collision { m_Collider = other };
             Rigidbody ra = self.attachedRigidbody, rb = other.attachedRigidbody;
             c.relativeVelocity = (ra != null ? ra.velocity : Vector3.zero) - (rb != null ? rb.velocity : Vector3.zero);
-            if (withContact)
-            {
-                Bounds a = self.bounds, b = other.bounds;
-                Vector3 lo = Vector3.Max(a.min, b.min), hi = Vector3.Min(a.max, b.max), n = Vector3.zero;
-                int axis = 0;
-                for (int i = 1; i < 3; i++) if (hi[i] - lo[i] < hi[axis] - lo[axis]) axis = i;
-                n[axis] = a.center[axis] >= b.center[axis] ? 1 : -1;
-                c.m_Contacts = new[] { new ContactPoint { m_Point = (lo + hi) * 0.5f, m_Normal = n, m_This = self, m_Other = other } };
-            }
             return c;
         }
     }

@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
@@ -18,7 +17,6 @@ namespace UnityEngine.UI
     {
         string m_Text = "";
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
@@ -93,9 +91,7 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public class SubmitEvent : UnityEvent<string> { }
         public class OnChangeEvent : UnityEvent<string> { }
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         string m_Text = "";
 
@@ -109,12 +105,9 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public class LayoutElement : UIBehaviour
     {
-        public virtual bool ignoreLayout { get; set; }
         public virtual float minWidth { get; set; } = -1;
         public virtual float minHeight { get; set; } = -1;
         public virtual float preferredWidth { get; set; } = -1;
         public virtual float preferredHeight { get; set; } = -1;
-        public virtual float flexibleWidth { get; set; } = -1;
-        public virtual float flexibleHeight { get; set; } = -1;
     }
 }

@@ -1,28 +1,20 @@
-// Stand-in for the Unity engine (UnityEngine): Animator keeping its parameters, current state and IK targets; nothing is animated.
+// Stand-in for the Unity engine (UnityEngine): Animator keeping its parameters and IK targets; nothing is animated.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AvatarIKGoal { LeftFoot = 0, RightFoot = 1, LeftHand = 2, RightHand = 3 }
-    public enum AvatarIKHint { LeftKnee = 0, RightKnee = 1, LeftElbow = 2, RightElbow = 3 }
+    public enum AvatarIKGoal { RightFoot = 1, LeftHand = 2 }
+    public enum AvatarIKHint { LeftElbow = 2 }
 
     public struct AnimatorStateInfo
     {
-        string state;
-        internal AnimatorStateInfo(string state, float normalizedTime) { this.state = state; this.normalizedTime = normalizedTime; }
-        public float normalizedTime { get; private set; }
-        // Takes the state name or a "Layer.State" path.
-        public bool IsName(string name) { return state != null && (name == state || name.EndsWith("." + state)); }
     }
 
     public class Animator : Behaviour
     {
         Dictionary<string, object> values = new Dictionary<string, object>();
-        string state;
-        float stateTime;
 
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
 
         T Get<T>(string key) { object v; return values.TryGetValue(key, out v) ? (T)v : default(T); }
         void Put(string key, object v) { values = new Dictionary<string, object>(values); values[key] = v; }
@@ -30,27 +22,18 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { Put("b" + name, value); }
         public bool GetBool(string name) { return Get<bool>("b" + name); }
         public void SetTrigger(string name) { Put("b" + name, true); }
-        public void ResetTrigger(string name) { Put("b" + name, false); }
         public void SetFloat(string name, float value) { Put("f" + name, value); }
         public float GetFloat(string name) { return Get<float>("f" + name); }
-        public void SetInteger(string name, int value) { Put("i" + name, value); }
-        public int GetInteger(string name) { return Get<int>("i" + name); }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            state = stateName;
-            stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
-        }
+        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
         public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             Play(stateName, layer, normalizedTime);
         }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state, stateTime); }
 
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { Put("ip" + goal, goalPosition); }
         public Vector3 GetIKPosition(AvatarIKGoal goal) { return Get<Vector3>("ip" + goal); }
         public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { Put("ir" + goal, goalRotation); }
-        public Quaternion GetIKRotation(AvatarIKGoal goal) { return Get<Quaternion>("ir" + goal); }
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { Put("ipw" + goal, value); }
         public float GetIKPositionWeight(AvatarIKGoal goal) { return Get<float>("ipw" + goal); }
         public void SetIKRotationWeight(AvatarIKGoal goal, float value) { Put("irw" + goal, value); }
@@ -61,11 +44,9 @@ namespace UnityEngine
         public float GetIKHintPositionWeight(AvatarIKHint hint) { return Get<float>("hpw" + hint); }
     }
 
-    // Unity calls these when its state machine enters, updates or leaves a state the behaviour sits on.
+    // Unity calls this when its state machine enters a state the behaviour sits on.
     public abstract class StateMachineBehaviour : Object
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 }

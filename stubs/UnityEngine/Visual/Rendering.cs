@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): renderers, materials, shaders, meshes, lights, projectors,
-// cameras, canvas, screen, gizmos and immediate-mode GUI; they hold the values set on them, nothing is drawn.
+// cameras, canvas, gizmos and immediate-mode GUI; they hold the values set on them, nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,7 +12,6 @@ namespace UnityEngine
     public class Material : Object
     {
         Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         internal Renderer owner;   // the renderer whose .material made or took this instance
@@ -23,23 +22,14 @@ namespace UnityEngine
         {
             name = source.name; shader = source.shader;
             colors = new Dictionary<string, Color>(source.colors);
-            floats = new Dictionary<string, float>(source.floats);
             textures = new Dictionary<string, Texture>(source.textures);
             offsets = new Dictionary<string, Vector2>(source.offsets);
         }
 
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
 
-        public bool HasProperty(string name)
-        {
-            return colors.ContainsKey(name) || floats.ContainsKey(name) || textures.ContainsKey(name) || offsets.ContainsKey(name);
-        }
         public void SetColor(string name, Color value) { colors[name] = value; }
         public Color GetColor(string name) { Color c; colors.TryGetValue(name, out c); return c; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float f; floats.TryGetValue(name, out f); return f; }
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) { Texture t; textures.TryGetValue(name, out t); return t; }
         public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
@@ -65,11 +55,6 @@ namespace UnityEngine
             get { return Own(0); }
             set { Put(0, value); if (value != null) value.owner = this; }
         }
-        public Material[] materials
-        {
-            get { for (int i = 0; i < mats.Length; i++) Own(i); return (Material[])mats.Clone(); }
-            set { sharedMaterials = value; foreach (var m in mats) if (m != null) m.owner = this; }
-        }
 
         Material Own(int i)
         {
@@ -94,7 +79,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
@@ -109,17 +93,12 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
     }
 
     public class Projector : Behaviour { }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60f;
-        public float depth { get; set; }
-
         // The first enabled camera tagged "MainCamera", else the first enabled camera.
         public static Camera main
         {
@@ -142,12 +121,6 @@ namespace UnityEngine
         public int sortingOrder { get; set; }
     }
 
-    public static class Screen
-    {
-        public static int width { get; set; } = 1280;
-        public static int height { get; set; } = 720;
-    }
-
     public static class StaticBatchingUtility
     {
         public static void Combine(GameObject root) { }
@@ -159,7 +132,7 @@ namespace UnityEngine
         public static void DrawSphere(Vector3 center, float radius) { }
     }
 
-    public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8 }
+    public enum EventType { MouseDrag = 3, ScrollWheel = 6, Layout = 8 }
 
     // The event an OnGUI call handles; the host sets Event.current before sending OnGUI.
     public class Event
@@ -167,7 +140,6 @@ namespace UnityEngine
         public static Event current { get; set; } = new Event { type = EventType.Layout };
         public EventType type { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 mousePosition { get; set; }
     }
 
     public static class GUI

@@ -5,7 +5,7 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     public class Texture : Object
     {
@@ -22,16 +22,10 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.format = format; Resize(width, height); }
 
         void Resize(int w, int h) { width = w; height = h; px = new Color[w * h]; }
-        int Index(int x, int y) { return Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1); }
         Color Fit(Color c) { if (format == TextureFormat.RGB24) c.a = 1f; return c; }
 
-        public Color GetPixel(int x, int y) { return px[Index(x, y)]; }
-        public void SetPixel(int x, int y, Color color) { px[Index(x, y)] = Fit(color); }
-        public Color[] GetPixels() { return (Color[])px.Clone(); }
-        public void SetPixels(Color[] colors) { for (int i = 0; i < px.Length; i++) px[i] = Fit(colors[i]); }
         public Color32[] GetPixels32() { return Array.ConvertAll(px, c => (Color32)c); }
         public void SetPixels32(Color32[] colors) { for (int i = 0; i < px.Length; i++) px[i] = Fit(colors[i]); }
-        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
 
         public byte[] EncodeToPNG()
         {
@@ -138,14 +132,12 @@ namespace UnityEngine
     public class Sprite : Object
     {
         Sprite() { }
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }   // in pixels, as in Unity
         public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height) };
+            return new Sprite { rect = rect, pixelsPerUnit = pixelsPerUnit };
         }
     }
 }
