@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The host's part: builds the scenes the shown way asks for, steps frames and feeds input as a player
-/// would (Play on the cover, help, level select, level 1 driven stop by stop to its win, back to the
-/// level select), and prints what the screens show.
+/// would (Play on the cover, help, level select, level 1 driven stop by stop to its win, on to the
+/// garage to try a car and buy a paint, then the level select), and prints what the screens show.
 /// </summary>
 class Program
 {
@@ -22,6 +22,7 @@ class Program
         });
         Host.RegisterScene("Help", () => LevelScene.Add<HelpUI>("Help"));
         Host.RegisterScene("LevelSelect", BuildLevelSelect);
+        GarageScene.Register();
 
         Application.LoadLevel("Cover");
         LevelScene.Step();
@@ -43,14 +44,26 @@ class Program
             ui.starCountText.text, ui.starBonusText.text, ui.starRatioText.text, ui.goodCountText.text, ui.goodBonusText.text,
             ui.totalBonus.text, global::Main.Sington().GetUserData().money);
 
-        Console.WriteLine("Win panel: Menu; Cover: Help; Help: Level");
-        rule.OnMenu();
-        Go("Cover");
-        UnityEngine.Object.FindObjectOfType<Cover>().OnHelp();
-        Go("Help");
-        UnityEngine.Object.FindObjectOfType<HelpUI>().OnLevel();
+        Console.WriteLine("Win panel: Next");
+        rule.OnNextLevel();
+        Go("Garage");
+        Garage garage = UnityEngine.Object.FindObjectOfType<Garage>();
+        PrintGarage(garage);
+        Console.WriteLine("Garage: next car, buy it");
+        garage.NextCar();
+        LevelScene.Step(150);
+        garage.BuyOrUseCar();
+        PrintGarage(garage);
+        garage.PreCar();
+        LevelScene.Step(150);
+        Console.WriteLine("Garage: previous car, buy the paint '{0}'", garage.paintList.itemButtonList[1].data.Key);
+        garage.paintList.itemButtonList[1].OnClick();
+        PrintGarage(garage);
+        Console.WriteLine("Garage: Play");
+        garage.OnPlay();
         Go("LevelSelect");
         PrintIcons();
+        Console.WriteLine("Current level {0}", global::Main.Sington().GetUserData().nowlevel);
         foreach (Exception e in Host.Exceptions)
         {
             Console.WriteLine(e);
@@ -62,6 +75,15 @@ class Program
         LevelScene.WaitFor(() => Application.loadedLevelName == scene, 500);
         LevelScene.Step(2);
         Console.WriteLine("-> " + Application.loadedLevelName);
+    }
+
+    static void PrintGarage(Garage garage)
+    {
+        PartyBus shown = garage.carShows.Find(show => show.activeSelf).GetComponent<PartyBus>();
+        Console.WriteLine("  coins {0}  nowcar {1}  shown {2} (price {3}, {4})  paint {5}  texture {6}  shaking {7}",
+            global::Main.Sington().GetUserData().money, global::Main.Sington().GetUserData().nowcar, shown.CarName,
+            garage.carPriceText.text, garage.carLockMark.activeSelf ? "locked" : "open", garage.carData.nowpaint.Key,
+            shown.body.GetTexture("_MainTex").name, UITween.GetIsTweening("Shake"));
     }
 
     static LevelIcon[] PrintIcons()

@@ -4,7 +4,7 @@ using GameDataEditor;
 
 /// <summary>
 /// One paint or wheel entry of the garage lists: shows its item's price and lock, and a flag when
-/// it is the car's current choice.
+/// it is the car's current choice. A click buys or chooses it in the garage.
 /// </summary>
 public class ItemBuyButton : MonoBehaviour
 {
@@ -32,5 +32,10 @@ public class ItemBuyButton : MonoBehaviour
         {
             selectFlag.SetActive(selected);
         }
+    }
+
+    public void OnClick()
+    {
+        FindObjectOfType<Garage>().BuyOrUseItem(this);
     }
 }

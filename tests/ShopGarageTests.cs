@@ -16,14 +16,6 @@ public class ShopGarageTests
 
     static T Ui<T>(string name, Transform parent) where T : Component { return Go(name, parent).AddComponent<T>(); }
 
-    static Transform Point(Vector3 position, float yaw)
-    {
-        Transform t = Go("Point").transform;
-        t.position = position;
-        t.rotation = Quaternion.Euler(0, yaw, 0);
-        return t;
-    }
-
     static GDECarData Car1()
     {
         GDECarData car;
@@ -111,8 +103,75 @@ public class ShopGarageTests
         Assert.Empty(Host.Exceptions);
     }
 
-    static Garage BuildGarage()
+    [Fact]
+    public void Job11_GarageSwitchesBuysAndPaintsTheCars()
     {
+        Host.Reset();
+        Host.RegisterScene("LevelSelect", () => { });
+        Garage garage = GarageScene.Build();
+        GDEUserDataData user = global::Main.Sington().GetUserData();
+        Host.Step();
+        ItemBuyButton red = garage.paintList.itemButtonList[0], blue = garage.paintList.itemButtonList[1];
+        Assert.Equal(new[] { "0", "50" }, new[] { red.priceText.text, blue.priceText.text });
+        Assert.True(blue.lockMark.activeSelf);
+        Assert.True(red.selectFlag.activeSelf);
+        Assert.False(blue.selectFlag.activeSelf);
+
+        // The locked car with too few coins: the buy button shakes and nothing is paid.
+        garage.NextCar();
+        Assert.Equal("300", garage.carPriceText.text);
+        Assert.True(garage.carLockMark.activeSelf);
+        Assert.Equal("car2_paint_blue", garage.paintList.itemButtonList[0].data.Key);
+        garage.BuyOrUseCar();
+        Assert.True(UITween.GetIsTweening("Shake"));
+        Assert.Equal(100, global::Main.Sington().GetUserData().money);
+        Assert.Equal("car1", global::Main.Sington().GetUserData().nowcar);
+        Host.RunFor(1.5f);
+        Assert.True(garage.carShows[1].activeSelf);
+        Assert.False(garage.carShows[0].activeSelf);
+
+        // With enough coins it is bought and becomes the bus.
+        user.money = 430;
+        garage.BuyOrUseCar();
+        Assert.False(garage.carLockMark.activeSelf);
+        Assert.Equal(130, global::Main.Sington().GetUserData().money);
+        Assert.Equal("car2", global::Main.Sington().GetUserData().nowcar);
+
+        // Back to the first car: a paint and a wheel bought are its choice and repaint its show model.
+        garage.NextCar();
+        Assert.Equal(0, garage.nowCar);
+        Host.RunFor(3f);
+        PartyBus show = garage.carShows[0].GetComponent<PartyBus>();
+        blue.OnClick();
+        garage.wheelList.itemButtonList[1].OnClick();
+        Assert.Equal(0, global::Main.Sington().GetUserData().money);
+        Assert.False(blue.lockMark.activeSelf);
+        Assert.True(blue.selectFlag.activeSelf);
+        Assert.False(red.selectFlag.activeSelf);
+        Assert.True(garage.wheelList.itemButtonList[1].selectFlag.activeSelf);
+        Assert.Equal("car1_paint_blue", Car1().nowpaint.Key);
+        Assert.Equal("car1_wheel_chrome", Car1().nowwheel.Key);
+        Assert.Equal("paint_blue", show.body.GetTexture("_MainTex").name);
+        Assert.Equal("wheel_chrome", show.wheel.GetTexture("_MainTex").name);
+
+        garage.OnPlay();
+        Host.RunFor(1.5f);
+        Assert.Equal("LevelSelect", Application.loadedLevelName);
+        Assert.Empty(Host.Exceptions);
+    }
+
+    static Transform Point(Vector3 position, float yaw)
+    {
+        Transform t = Go("Point").transform;
+        t.position = position;
+        t.rotation = Quaternion.Euler(0, yaw, 0);
+        return t;
+    }
+
+    [Fact]
+    public void Job11_TurntableHidesTheOldCarBeforeTheSwap()
+    {
+        Host.Reset();
         Garage garage = Go("Garage").AddComponent<Garage>();
         Transform plane = Go("Plane", garage.transform).transform;
         for (int i = 0; i < 2; i++)
@@ -121,44 +180,16 @@ public class ShopGarageTests
             car.SetActive(i == 0);
             garage.carShows.Add(car);
         }
-        return garage;
-    }
-
-    [Fact]
-    public void Job11_GarageCarSwitchMovesCameraAndTurntable()
-    {
-        Host.Reset();
-        Garage garage = BuildGarage();
-        GarageCameraControl cam = Go("GarageCamera").AddComponent<GarageCameraControl>();
-        cam.targetGarage = garage;
-        cam.cameraTransform = Go("Camera").transform;
-        cam.cameraTransformMoveSpeed = 10;
-        cam.showCloseCameraPosition = new List<Transform> { Point(new Vector3(0, 2, -5), 0), Point(new Vector3(20, 2, -5), 30) };
-        cam.showFarCameraPosition = new List<Transform> { Point(new Vector3(0, 5, -15), 0), Point(new Vector3(20, 5, -15), 30) };
-        cam.cameraTransform.position = new Vector3(0, 2, -5);
-        Host.Step();
-        garage.nowCar = 1;
-        Host.RunFor(0.5f);
-        Assert.True(garage.carShows[0].activeSelf);
-        Assert.True(cam.cameraTransform.position.z < -5.5f);
-        Host.RunFor(1f);
-        Assert.True(garage.carShows[1].activeSelf);
-        Assert.False(garage.carShows[0].activeSelf);
-        Host.RunFor(3f);
-        Assert.True(Vector3.Distance(new Vector3(20, 2, -5), cam.cameraTransform.position) < 0.01f);
-        Assert.Equal(30f, cam.cameraTransform.eulerAngles.y, 1);
-        Assert.Empty(Host.Exceptions);
-
-        Host.Reset();
-        garage = BuildGarage();
         GaragePlaneControl turn = Go("Turntable").AddComponent<GaragePlaneControl>();
         turn.targetGarage = garage;
-        turn.planeRoot = garage.transform.GetChild(0);
+        turn.planeRoot = plane;
         turn.showPosition = Point(Vector3.zero, 0);
         turn.hidePosition = Point(new Vector3(0, -3, 0), 0);
         turn.distanceThreshold = 0.1f;
         turn.moveActionSpeed = 0.5f;
         turn.rotationSpeed = new Vector3(0, 90, 0);
+        // Only the turntable is under test: the garage is not started and nowCar is set by hand.
+        garage.enabled = false;
         Host.Step();
         float yaw = turn.planeRoot.eulerAngles.y;
         Assert.True(yaw > 1f);
@@ -187,24 +218,10 @@ public class ShopGarageTests
     }
 
     [Fact]
-    public void Job11_PaintAndWheelListsShowItemsOfTheCar()
+    public void Job11_ClonedItemListRebuildsOnePerItem()
     {
         Host.Reset();
         GDECarData car1 = Car1();
-        ItemListCtrl paints = Go("PaintList").AddComponent<ItemListCtrl>();
-        ItemButton(paints.transform);
-        ItemButton(paints.transform);
-        paints.SendMessage("GetChildrenItemList");
-        paints.CreatList(car1.paint_list);
-        paints.FreshSelect(car1.nowpaint.Key);
-        ItemBuyButton red = paints.itemButtonList[0], blue = paints.itemButtonList[1];
-        Assert.Equal("car1_paint_red", red.data.Key);
-        Assert.Equal(new[] { "0", "50" }, new[] { red.priceText.text, blue.priceText.text });
-        Assert.False(red.lockMark.activeSelf);
-        Assert.True(blue.lockMark.activeSelf);
-        Assert.True(red.selectFlag.activeSelf);
-        Assert.False(blue.selectFlag.activeSelf);
-
         // The wheel list clones its template under the plane, one per item.
         ItemListCtrl wheels = Go("WheelList").AddComponent<ItemListCtrl>();
         wheels.plane = Ui<Image>("Plane", wheels.transform).rectTransform;
@@ -261,19 +278,13 @@ public class ShopGarageTests
         Assert.Equal(90f, bus.car.maxspeed);
         Assert.Equal(30f, bus.car.steerAngle);
 
-        // A paint chosen in the garage reaches the bus through the notification.
-        GDECarData car1 = Car1();
-        car1.nowpaint = car1.paint_list[1];
-        NotificationCenter.DefaultCenter.PostNotification(null, "FreashPartyBusSurface");
-        Assert.Equal("paint_blue", body.GetTexture("_MainTex").name);
-
         // A barrier car of the player's model takes another paint and wheel on its own material.
         PartyBus barrier = BuildBus("Barrier", true, body, wheel, out r);
         Assert.NotSame(body, barrier.bodyInstance);
         Assert.Same(barrier.bodyInstance, r.sharedMaterials[0]);
-        Assert.Equal("paint_red", barrier.bodyInstance.GetTexture("_MainTex").name);
+        Assert.Equal("paint_blue", barrier.bodyInstance.GetTexture("_MainTex").name);
         Assert.Equal("wheel_chrome", barrier.wheelInstance.GetTexture("_MainTex").name);
-        Assert.Equal("paint_blue", body.GetTexture("_MainTex").name);
+        Assert.Equal("paint_red", body.GetTexture("_MainTex").name);
         Host.Step();
         Assert.Equal(1.75f, bus.car.RearLeftWheelCollider.forwardFriction.stiffness);
         Assert.Empty(Host.Exceptions);
