@@ -62,11 +62,11 @@ public class Garage : MonoBehaviour
     /// </summary>
     bool Pay(bool isunlcok, int price)
     {
-        GDEUserDataData user = Main.Sington().GetUserData();
         if (isunlcok)
         {
             return true;
         }
+        GDEUserDataData user = Main.Sington().GetUserData();
         if (user.money < price)
         {
             shakeButton.Shake();
