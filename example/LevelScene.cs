@@ -307,10 +307,10 @@ public static class LevelScene
 
     /// <summary>
     /// Plays the loaded level from where it is to the win panel: into each stop's bay, then into its
-    /// drop-off bay, waiting for the passengers each time (tapping skip while they board, if asked).
+    /// drop-off bay, waiting for the passengers each time (tapping skip as soon as it shows, if asked).
     /// report hears each park and each stop done.
     /// </summary>
-    public static bool PlayLevel(bool skipBoarding = false, Action<string> report = null)
+    public static bool PlayLevel(bool skip = false, Action<string> report = null)
     {
         CarParkGameRule rule = CarParkGameRule.instanse;
         while (!rule.iswin)
@@ -327,7 +327,7 @@ public static class LevelScene
             {
                 report((dropOff ? "drop-off " : "stop ") + (i + 1) + " parked");
             }
-            if (skipBoarding && !dropOff && WaitFor(() => rule.uiCtrl.skipButton.gameObject.activeSelf))
+            if (skip && WaitFor(() => rule.uiCtrl.skipButton.gameObject.activeSelf))
             {
                 rule.OnSkipButtonClick();
             }

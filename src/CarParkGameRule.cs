@@ -200,6 +200,7 @@ public class CarParkGameRule : MonoBehaviour {
             this.levelCreator.motorGetOnAreaList[this.currentMissionIndex].gameObject.SetActive(true);
             // Clamped, so a level with fewer time entries than stops reuses the last entry, for
             // example with 2 entries mission 4 gets entry 1.
+            DOTween.Kill("TimeLeft");
             this.time = this.currentLevelData.missionTimeList[Mathf.Clamp(this.currentMissionIndex, 0, this.currentLevelData.missionTimeList.Count - 1)];
             flag = true;
         }
@@ -336,7 +337,7 @@ public class CarParkGameRule : MonoBehaviour {
                 DOTween.To(() => { return this.time; }, delegate (float x)
                 {
                     this.time = x;
-                }, 0, this.missionIntervalLeft / 3f).SetDelay(showWawaTime).SetUpdate(false);
+                }, 0, this.missionIntervalLeft / 3f).SetDelay(showWawaTime).SetUpdate(false).SetId("TimeLeft");
                 timeReward = this.time * currentLevelData.TimeLeftRewardRatio;
                 DOTween.To(() => { return this.currentFee; }, delegate (float x)
                 {
@@ -359,7 +360,7 @@ public class CarParkGameRule : MonoBehaviour {
             DOTween.To(() => { return this.totalFee; }, delegate (int x)
             {
                 this.totalFee = x;
-            }, totalFee + (int)timeReward, this.missionIntervalLeft / 3f).SetDelay(showWawaTime).SetUpdate(false);
+            }, totalFee + (int)timeReward, this.missionIntervalLeft / 3f).SetDelay(showWawaTime).SetUpdate(false).SetId("TotalFee");
             DOTween.To(() => { return this.currentFee; }, delegate (float x)
             {
                 this.currentFee = x;
@@ -479,6 +480,7 @@ public class CarParkGameRule : MonoBehaviour {
     }
     void ShowWinUI()
     {
+        DOTween.Complete("TotalFee");
         Time.timeScale = 0;
         this.uiCtrl.OpenWin();
         UITween.SetTweenHide("winOver");

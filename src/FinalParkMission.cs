@@ -45,7 +45,7 @@ public class FinalParkMission : MonoBehaviour
             // The first passenger leaves after missionInterval. NextPeople is timed from the same
             // start, so the second leaves getNextInterval later (getInInterval, since nowindex is
             // still 0).
-            DOVirtual.DelayedCall(CarParkGameRule.instanse.missionInterval, () =>{getOffList[nowindex].StartWalkToTarget();}, false);
+            DOVirtual.DelayedCall(CarParkGameRule.instanse.missionInterval, () =>{if (nowindex < getOffList.Count) getOffList[nowindex].StartWalkToTarget();}, false);
             Invoke("NextPeople", getNextInterval() + CarParkGameRule.instanse.missionInterval);
         }
         else
@@ -126,7 +126,7 @@ public class FinalParkMission : MonoBehaviour
                 getOffList[i].SkipWalk();
             }
         }
-        // Stops NextPeople and getNextInterval from touching any further index.
+        // Stops the first call, NextPeople and getNextInterval from touching any further index.
         nowindex = getOffList.Count;
     }
 

@@ -181,8 +181,12 @@ public class LevelTests
         Assert.True(LevelScene.WaitFor(() => rule.userCar.canControl, 40));
         Assert.True(rule.peopleList[0].HasGetOn());
 
+        // Skip at each bay to the win: the next stop keeps its whole time, and the win pays the whole fee.
+        int total = 0;
+        Assert.True(LevelScene.PlayLevel(true, s => total += s.StartsWith("drop") ? (int)(rule.time * 0.5f + rule.currentFee) : 0));
+        Assert.Equal(0, rule.currentComplaintValue);
+        Assert.Equal("x" + total, rule.uiCtrl.goodCountText.text);
         // Next level from the win panel, then the level icon's call: level 2 must run, not stay frozen.
-        Assert.True(LevelScene.PlayLevel(true));
         rule.OnNextLevel();
         Assert.True(LevelScene.WaitFor(() => Application.loadedLevelName == "Garage", 10));
         Assert.Equal(2, User().nowlevel);

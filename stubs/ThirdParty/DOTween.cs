@@ -136,6 +136,15 @@ namespace DG.Tweening
                 if (t.active && (Equals(t.id, targetOrId) || (t.hasTarget && ReferenceEquals(t.target, targetOrId)))) { t.active = false; n++; }
             return n;
         }
+
+        // Sends the finite tweens with this id or target to their end, with their OnComplete; returns how many.
+        public static int Complete(object targetOrId)
+        {
+            int n = 0;
+            foreach (Tween t in ThirdPartyRunner.Get().tweens.ToArray())
+                if (t.active && t.loops >= 0 && (Equals(t.id, targetOrId) || (t.hasTarget && ReferenceEquals(t.target, targetOrId)))) { t.Tick(float.PositiveInfinity); n++; }
+            return n;
+        }
     }
 
     public static class DOVirtual
