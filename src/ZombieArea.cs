@@ -127,8 +127,8 @@ public class ZombieArea : MonoBehaviour
         }
         if (resultPointTemp != null)
         {
-            // The zombie's own old point is released before it walks off.
-            if (targetZombie.zombieTargetPoint.currentZombie == targetZombie)
+            // The zombie's own old point, if it has one, is released before it walks off.
+            if (targetZombie.zombieTargetPoint != null && targetZombie.zombieTargetPoint.currentZombie == targetZombie)
             {
                 targetZombie.zombieTargetPoint.currentZombie = null;
             }

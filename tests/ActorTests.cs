@@ -270,6 +270,9 @@ public class ActorTests
         Assert.Null(z.attackTarget);
         Assert.Equal(ZombieTypes.Idle, z.actionType);
         Assert.InRange(z.nextActionLeftTime, 1.9f, 5f);
+        // With no point yet, its own timer sends it to a free point.
+        Host.RunFor(5);
+        Assert.Same(z, z.zombieTargetPoint.currentZombie);
 
         z.InitMeshAnimation(ZombieTypes.Death);
         z.InitMeshAnimation(ZombieTypes.TargetWalk);
