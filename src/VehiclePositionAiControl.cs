@@ -145,6 +145,10 @@ public class VehiclePositionAiControl : MonoBehaviour
                     carTarget.inbraking = false;
                 }
             }
+            else
+            {
+                carTarget.inbraking = false;
+            }
             // Cuts the motor once moving toward the target faster than actionMinSpeed, forward or
             // backward, and lets the car coast in.
             if ((carTarget.forwardSpeed > pointCondition.actionMinSpeed && currentDistanceInverseVector.z > 0) ||

@@ -494,24 +494,28 @@ public class ActorTests
     }
 
     [Fact]
-    public void Ai_control_reverses_to_a_point_behind_only_when_backward_is_enabled()
+    public void Ai_control_reverses_to_a_point_behind_only_when_backward_is_enabled_and_backs_to_one_it_overshot()
     {
         Host.Reset();
         Ground();
-        VehiclePositionAiControl back, fwd;
+        VehiclePositionAiControl back, fwd, far;
         var reverser = AiCar(Vector3.zero, out back);
         var turner = AiCar(new Vector3(50, 0, 0), out fwd);
-        back.inTestMode = fwd.inTestMode = true;
+        var runner = AiCar(new Vector3(100, 0, 0), out far);
+        back.inTestMode = fwd.inTestMode = far.inTestMode = true;
         back.testPosition = Point(0, -12);
         fwd.testPosition = Point(50, -12);
+        // Far ahead at full motor it overshoots, and must not stay braked past the brake distance.
+        far.testPosition = Point(100, 60);
         fwd.pointCondition.backwardEnable = false;
         Host.Step(5);
         Assert.Equal(-1f, reverser.GetMotorInput);
         Assert.Equal(1f, turner.GetMotorInput);
         Assert.True(reverser.forwardSpeed < 0 && turner.forwardSpeed > 0);
 
-        for (int i = 0; i < 1000 && back.inActionState; i++) Host.Step();
-        Assert.False(back.inActionState);
+        for (int i = 0; i < 1000 && (back.inActionState || far.inActionState); i++) Host.Step();
+        Assert.False(back.inActionState || far.inActionState);
+        Assert.True(Flat(runner.transform.position, far.testPosition.position) <= 2);
         Assert.True(Flat(reverser.transform.position, back.testPosition.position) <= 2);
         Assert.True(reverser.transform.forward.z > 0.9f);
         Assert.Empty(Host.Exceptions);
