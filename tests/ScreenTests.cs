@@ -149,6 +149,12 @@ public class ScreenTests
         cover.OnSetting();
         Host.RunFor(0.4f);
         Assert.False(Shown(setting));
+        // Closed by its close button, the next Settings press opens it again.
+        cover.OnSetting();
+        cover.OnCloseSetting();
+        cover.OnSetting();
+        Host.RunFor(0.4f);
+        Assert.True(Shown(setting));
         cover.OnPlayer();
         Host.Step();
         Assert.Equal("Loading", Application.loadedLevelName);
