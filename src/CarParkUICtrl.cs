@@ -256,7 +256,7 @@ public class CarParkUICtrl : MonoBehaviour
 
     public void ShowInfo(string info)
     {
-        
+        infoText.text = info;
         UITween.ShowTween("ShowInfo");
     }
 

@@ -101,6 +101,7 @@ public class LevelTests
 
         Assert.True(LevelScene.WaitFor(() => rule.isFail, 600));
         Assert.True(rule.uiCtrl.infoText.GetComponent<UITween>().isTweening);
+        Assert.Equal("Time Out!", rule.uiCtrl.infoText.text);
         Assert.Contains("TimeOut", MasterAudio.PlayedSounds);
         Assert.False(rule.uiCtrl.fail.activeSelf);
         Assert.True(LevelScene.WaitFor(() => rule.uiCtrl.fail.activeSelf, 60));
