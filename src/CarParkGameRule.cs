@@ -305,6 +305,7 @@ public class CarParkGameRule : MonoBehaviour {
     {
         MasterAudio.PlaySound("vehicleBrake");
         this.userCar.canControl = false;
+        NotificationCenter.DefaultCenter.PostNotification(this, "FreshAirCollider");
         if (this.hasShowCurrentGetOff())
         {
             this.busPeopleGooffFlag = true;
@@ -419,6 +420,7 @@ public class CarParkGameRule : MonoBehaviour {
         uiCtrl.ToggleSkipButton(false);
 
         userCar.canControl = true;
+        NotificationCenter.DefaultCenter.PostNotification(this, "FreshAirCollider");
         DOVirtual.DelayedCall(0.5f, () => { this.ChangeCameraByName(this.cameraList[this.nowCameraIndex], false); }, true);
         // After a drop-off the next boarding stop is shown; after boarding, this stop's drop-off
         // area is shown.

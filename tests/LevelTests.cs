@@ -41,16 +41,21 @@ public class LevelTests
     {
         CarParkGameRule rule = StartLevel();
         Assert.InRange(rule.time, 58f, 60f);
+        // The people's air colliders are off while the bus stands at a stop.
+        DancePeopleAirCollider air = LevelScene.Add<DancePeopleAirCollider>("Air");
+        air.peopleColliders.Add(LevelScene.Box(air.gameObject, Vector3.one, true));
         int total = 0;
         for (int i = 0; i < 2; i++)
         {
             DancePeople man = rule.peopleList[i];
             Assert.True(LevelScene.DriveInto(Bay(rule, i)));
             Assert.False(rule.userCar.canControl);
+            Assert.False(air.peopleColliders[0].enabled);
             Assert.Equal(Level(1).missionBaseFeeList[i], rule.currentFee);
             Assert.False(man.HasGetOn());
             // The passenger walks to the door and shrinks into the bus; then the drop-off bay shows.
             Assert.True(LevelScene.WaitFor(() => rule.userCar.canControl));
+            Assert.True(air.peopleColliders[0].enabled);
             Assert.True(man.HasGetOn());
             Assert.True(man.transform.localScale.x < 0.1f);
             Assert.True(Bay(rule, i, true).gameObject.activeSelf);
