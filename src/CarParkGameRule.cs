@@ -200,6 +200,7 @@ public class CarParkGameRule : MonoBehaviour {
             this.levelCreator.motorGetOnAreaList[this.currentMissionIndex].gameObject.SetActive(true);
             // Clamped, so a level with fewer time entries than stops reuses the last entry, for
             // example with 2 entries mission 4 gets entry 1.
+            DOTween.Kill("TimeLeft");
             this.time = this.currentLevelData.missionTimeList[Mathf.Clamp(this.currentMissionIndex, 0, this.currentLevelData.missionTimeList.Count - 1)];
             flag = true;
         }
@@ -304,6 +305,7 @@ public class CarParkGameRule : MonoBehaviour {
     {
         MasterAudio.PlaySound("vehicleBrake");
         this.userCar.canControl = false;
+        NotificationCenter.DefaultCenter.PostNotification(this, "FreshAirCollider");
         if (this.hasShowCurrentGetOff())
         {
             this.busPeopleGooffFlag = true;
@@ -336,7 +338,7 @@ public class CarParkGameRule : MonoBehaviour {
                 DOTween.To(() => { return this.time; }, delegate (float x)
                 {
                     this.time = x;
-                }, 0, this.missionIntervalLeft / 3f).SetDelay(showWawaTime).SetUpdate(false);
+                }, 0, this.missionIntervalLeft / 3f).SetDelay(showWawaTime).SetUpdate(false).SetId("TimeLeft");
                 timeReward = this.time * currentLevelData.TimeLeftRewardRatio;
                 DOTween.To(() => { return this.currentFee; }, delegate (float x)
                 {
@@ -359,7 +361,7 @@ public class CarParkGameRule : MonoBehaviour {
             DOTween.To(() => { return this.totalFee; }, delegate (int x)
             {
                 this.totalFee = x;
-            }, totalFee + (int)timeReward, this.missionIntervalLeft / 3f).SetDelay(showWawaTime).SetUpdate(false);
+            }, totalFee + (int)timeReward, this.missionIntervalLeft / 3f).SetDelay(showWawaTime).SetUpdate(false).SetId("TotalFee");
             DOTween.To(() => { return this.currentFee; }, delegate (float x)
             {
                 this.currentFee = x;
@@ -418,6 +420,7 @@ public class CarParkGameRule : MonoBehaviour {
         uiCtrl.ToggleSkipButton(false);
 
         userCar.canControl = true;
+        NotificationCenter.DefaultCenter.PostNotification(this, "FreshAirCollider");
         DOVirtual.DelayedCall(0.5f, () => { this.ChangeCameraByName(this.cameraList[this.nowCameraIndex], false); }, true);
         // After a drop-off the next boarding stop is shown; after boarding, this stop's drop-off
         // area is shown.
@@ -479,6 +482,7 @@ public class CarParkGameRule : MonoBehaviour {
     }
     void ShowWinUI()
     {
+        DOTween.Complete("TotalFee");
         Time.timeScale = 0;
         this.uiCtrl.OpenWin();
         UITween.SetTweenHide("winOver");

@@ -41,16 +41,21 @@ public class LevelTests
     {
         CarParkGameRule rule = StartLevel();
         Assert.InRange(rule.time, 58f, 60f);
+        // The people's air colliders are off while the bus stands at a stop.
+        DancePeopleAirCollider air = LevelScene.Add<DancePeopleAirCollider>("Air");
+        air.peopleColliders.Add(LevelScene.Box(air.gameObject, Vector3.one, true));
         int total = 0;
         for (int i = 0; i < 2; i++)
         {
             DancePeople man = rule.peopleList[i];
             Assert.True(LevelScene.DriveInto(Bay(rule, i)));
             Assert.False(rule.userCar.canControl);
+            Assert.False(air.peopleColliders[0].enabled);
             Assert.Equal(Level(1).missionBaseFeeList[i], rule.currentFee);
             Assert.False(man.HasGetOn());
             // The passenger walks to the door and shrinks into the bus; then the drop-off bay shows.
             Assert.True(LevelScene.WaitFor(() => rule.userCar.canControl));
+            Assert.True(air.peopleColliders[0].enabled);
             Assert.True(man.HasGetOn());
             Assert.True(man.transform.localScale.x < 0.1f);
             Assert.True(Bay(rule, i, true).gameObject.activeSelf);
@@ -101,6 +106,7 @@ public class LevelTests
 
         Assert.True(LevelScene.WaitFor(() => rule.isFail, 600));
         Assert.True(rule.uiCtrl.infoText.GetComponent<UITween>().isTweening);
+        Assert.Equal("Time Out!", rule.uiCtrl.infoText.text);
         Assert.Contains("TimeOut", MasterAudio.PlayedSounds);
         Assert.False(rule.uiCtrl.fail.activeSelf);
         Assert.True(LevelScene.WaitFor(() => rule.uiCtrl.fail.activeSelf, 60));
@@ -181,8 +187,12 @@ public class LevelTests
         Assert.True(LevelScene.WaitFor(() => rule.userCar.canControl, 40));
         Assert.True(rule.peopleList[0].HasGetOn());
 
+        // Skip at each bay to the win: the next stop keeps its whole time, and the win pays the whole fee.
+        int total = 0;
+        Assert.True(LevelScene.PlayLevel(true, s => total += s.StartsWith("drop") ? (int)(rule.time * 0.5f + rule.currentFee) : 0));
+        Assert.Equal(0, rule.currentComplaintValue);
+        Assert.Equal("x" + total, rule.uiCtrl.goodCountText.text);
         // Next level from the win panel, then the level icon's call: level 2 must run, not stay frozen.
-        Assert.True(LevelScene.PlayLevel(true));
         rule.OnNextLevel();
         Assert.True(LevelScene.WaitFor(() => Application.loadedLevelName == "Garage", 10));
         Assert.Equal(2, User().nowlevel);
