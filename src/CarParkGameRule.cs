@@ -198,9 +198,10 @@ public class CarParkGameRule : MonoBehaviour {
         if (this.currentMissionIndex < this.levelCreator.motorGetOnAreaList.Count)
         {
             this.levelCreator.motorGetOnAreaList[this.currentMissionIndex].gameObject.SetActive(true);
+            // The last stop's time left stops draining into the fare before the new time is set.
+            DOTween.Kill("TimeLeft");
             // Clamped, so a level with fewer time entries than stops reuses the last entry, for
             // example with 2 entries mission 4 gets entry 1.
-            DOTween.Kill("TimeLeft");
             this.time = this.currentLevelData.missionTimeList[Mathf.Clamp(this.currentMissionIndex, 0, this.currentLevelData.missionTimeList.Count - 1)];
             flag = true;
         }
