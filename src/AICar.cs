@@ -81,7 +81,7 @@ public class AICar : MonoBehaviour {
 		{
             vec3 = transform.InverseTransformPoint(targetPosition);
             // Atan(x/z) is the heading error toward the target. When the target is behind (z<0),
-            // the car turns at the full steer rate to come around.
+            // the car turns at the full steer rate toward the target's side to come around.
             if (vec3.z >= 0)
             {
                 transform.Translate(0, 0, speed * Time.deltaTime);
@@ -90,7 +90,7 @@ public class AICar : MonoBehaviour {
             else
             {
                 transform.Translate(0, 0, speed * Time.deltaTime);
-                transform.Rotate(0, steerSpeed * Time.deltaTime, 0);
+                transform.Rotate(0, Mathf.Sign(vec3.x) * steerSpeed * Time.deltaTime, 0);
             }
 
             for (int i = 0; i < wheels.Length; i++)
@@ -122,7 +122,7 @@ public class AICar : MonoBehaviour {
         // are infrequent or the time scale changes.
         nowDistance+= speed * (Time.realtimeSinceStartup - (float)lastTime);
         if (nowDistance > totleDistance)
-        { GetNextPath(); }
+        { float overshoot = nowDistance - totleDistance; GetNextPath(); nowDistance += overshoot; }
         lastTime = Time.realtimeSinceStartup;
     }
 

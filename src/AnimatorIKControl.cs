@@ -50,13 +50,14 @@ public class AnimatorIKControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Every IKConfigure needs a targetTransform here; only a missing MeshRenderer is tolerated.
+    /// Entries without a targetTransform or without a MeshRenderer are skipped.
     /// Hint targets are never hidden or shown.
     /// </summary>
     void ToggleTargetTransformRender(bool flag)
     {
         for (int i = 0; i < iKConfigures.Count; i++)
         {
+            if (iKConfigures[i].targetTransform == null) continue;
             MeshRenderer targetRender = iKConfigures[i].targetTransform.GetComponent<MeshRenderer>();
             if (targetRender != null)
             {

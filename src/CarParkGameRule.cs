@@ -376,6 +376,8 @@ public class CarParkGameRule : MonoBehaviour {
             this.currentFee = currentLevelData.missionBaseFeeList[currentMissionIndex];
          
             this.busPeopleGoInFlag = true;
+            // Riders getting off here hold the bus too, until the bus posts their get-off over.
+            this.busPeopleGooffFlag = busRoadInfo.getOffList.Count > 0;
             this.ChangeCameraByName("Camera2",false);
         }
         DOVirtual.DelayedCall(1, () => { uiCtrl.ToggleSkipButton(true); },false);

@@ -236,13 +236,14 @@ public class DancePeople : MonoBehaviour {
                 {
                     // The get-on sound fires once the horizontal distance still to walk to the
                     // last point is within the set offset, measured over at most the last two
-                    // legs. It can fire on several frames.
+                    // legs. The name is cleared so it fires once.
                     if (nowPoint == walkPoints.Length - 1 || nowPoint == walkPoints.Length - 2)
                     {
                         if ((nowPoint == walkPoints.Length - 1 && currentDistanceVector.magnitude <= SoundsStmosphere.Instance.getOnDistanceOffset) ||
                             (nowPoint == walkPoints.Length - 2 && (Vector3.Distance(walkPoints[nowPoint].position, walkPoints[nowPoint + 1].position) + currentDistanceVector.magnitude) <= SoundsStmosphere.Instance.getOnDistanceOffset))
                         {
                             this.PlaySound(getOnSound);
+                            getOnSound = string.Empty;
                         }
                     }
                 }
@@ -257,6 +258,7 @@ public class DancePeople : MonoBehaviour {
                         if (tempDistanceVector.magnitude >= SoundsStmosphere.Instance.getOffDistanceOffset)
                         {
                             this.PlaySound(getOffSound);
+                            getOffSound = string.Empty;
                         }
                     }
                 }

@@ -35,6 +35,8 @@ public class GarageCameraControl : MonoBehaviour {
 
 				targetNewPreIndex = targetGarage.nowCar;
 			}
+		} else {
+			targetNewPreIndex = preIndex;
 		}
 	}
 

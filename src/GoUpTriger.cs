@@ -18,15 +18,14 @@ public class GoUpTriger : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Both keys are read every frame whatever havePeople holds, so a press starts the fade
-        // even when no one is in the trigger.
-        if (Input.GetKeyDown(KeyCode.V))
+        // Both keys count only while someone is in the trigger.
+        if (havePeople && Input.GetKeyDown(KeyCode.V))
         {
             // The string must match the method name exactly, since the fade calls it back by name.
             FadeEffect.DoFade(1, gameObject, "DoRide");
             MasterAudio.PlaySound("Ride");
         }
-        if (Input.GetKeyDown(KeyCode.C))
+        if (havePeople && Input.GetKeyDown(KeyCode.C))
         {
             FadeEffect.DoFade(1, gameObject, "DoUnRide");
             MasterAudio.PlaySound("Ride");

@@ -74,11 +74,11 @@ public class ImageNumberFont : MonoBehaviour {
 
 
 			if (trimHead) {
-				// Leading zeros are hidden by text position. A single "0" stays visible because
-				// the last character is never trimmed.
+				// Leading zeros are hidden in the slots that show them. A single "0" stays visible
+				// because the last character is never trimmed.
 				for (int i = 0; i < _text.Length; i++) {
 					if (_text [i] == '0' && i != _text.Length - 1) {
-						elements [i].SetActive (false);
+						elements [fillinfoFromRight ? i + elementImages.Length - elementImageTargetSprites.Count : i].SetActive (false);
 					} else {
 						break;
 					}

@@ -111,8 +111,8 @@ public class ImageSlot : MonoBehaviour {
 			targetImage.fillAmount = targetSlot / maxSlot;
 		}
 
-		if (currentPoleImage != null) {
-			currentPoleImage.rectTransform.localPosition = Vector3.Lerp (targetPoleStartLocalPosition, targetPoleEndLocalPosition, (targetSlot / maxSlot));
+		if (targetPoleImage != null) {
+			targetPoleImage.rectTransform.localPosition = Vector3.Lerp (targetPoleStartLocalPosition, targetPoleEndLocalPosition, (targetSlot / maxSlot));
 		}
 
 		FreshInfo (0);

@@ -82,13 +82,12 @@ public class PartyBus : MonoBehaviour
             if (isBarrier)
             {
                 // A barrier of the player's own model leaves out the player's current paint, so
-                // the two do not match.
-                if (Main.Sington().GetUserData().nowcar == CarName)
+                // the two do not match, unless it is the only paint.
+                if (Main.Sington().GetUserData().nowcar == CarName && parintList.Count > 1)
                 {
                    parintList.Remove(cardata.nowpaint);
             }
-                // The result is always in 0..Count-1; with 4 paints, Random.Range(0, 400) % 4. At
-                // least one paint must remain, because % 0 throws.
+                // The result is always in 0..Count-1; with 4 paints, Random.Range(0, 400) % 4.
                 int ra = Random.Range(0, parintList.Count * 100) % parintList.Count;
 
                 bodyPath = parintList[ra].resouce;
@@ -116,7 +115,7 @@ public class PartyBus : MonoBehaviour
                 wheelInstance = wheel;
                 if (isBarrier)
                 {
-                    if (Main.Sington().GetUserData().nowcar == CarName)
+                    if (Main.Sington().GetUserData().nowcar == CarName && wheelList.Count > 1)
                     {
                         wheelList.Remove(cardata.nowwheel);
                 }

@@ -19,14 +19,14 @@ public class RideTriger : MonoBehaviour
     void Update()
     {
 
-        // V rides and C leaves. The method names are passed as strings, so renaming DoRide or
-        // DoUnRide means changing these strings too.
-        if (Input.GetKeyDown(KeyCode.V))
+        // V rides and C leaves, only while someone is in the trigger. The method names are passed
+        // as strings, so renaming DoRide or DoUnRide means changing these strings too.
+        if (havePeople && Input.GetKeyDown(KeyCode.V))
         {
             FadeEffect.DoFade(1, gameObject, "DoRide");
             MasterAudio.PlaySound("Ride");
         }
-        if (Input.GetKeyDown(KeyCode.C))
+        if (havePeople && Input.GetKeyDown(KeyCode.C))
         {
             FadeEffect.DoFade(1, gameObject, "DoUnRide");
             MasterAudio.PlaySound("Ride");

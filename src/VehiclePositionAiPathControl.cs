@@ -51,9 +51,9 @@ public class VehiclePositionAiPathControl : MonoBehaviour
     [ContextMenu("NextAiPathPoint")]
     public void NextAiPathPoint()
     {
-        // The next index comes from the point just reached, so a point listed twice sends the path
-        // back to its first occurrence.
-        lastPointIndex = pathPoint.IndexOf(aiControl.targetPosition);
+        // The next index comes from the point just reached, searched after the last one, so a
+        // point listed twice is taken at its later place.
+        lastPointIndex = pathPoint.IndexOf(aiControl.targetPosition, lastPointIndex + 1);
 
         currentPointIndex = lastPointIndex + 1;
         Debug.Log("NextAiPathPoint: " + currentPointIndex);

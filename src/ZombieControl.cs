@@ -443,7 +443,7 @@ public class ZombieControl : MonoBehaviour
 
 	private void OnCollisionEnter(Collision collision)
 	{
-		if (collision.gameObject.layer == LayerMask.NameToLayer("Vehicle"))
+		if (collision.gameObject.layer == LayerMask.NameToLayer("Vehicle") && actionType != ZombieTypes.Death)
 		{
 			PlayZombieDeath();
 		}
@@ -494,6 +494,7 @@ public class ZombieControl : MonoBehaviour
 		// The mesh is detached first so destroying the root does not take it along. The mesh is
 		// removed after deathDestroyDelay.
 		meshAnimator.transform.parent = transform.parent;
+		meshAnimator.OnAnimationFinished -= CheckNextAnimationClip;
 		Destroy(gameObject);
 		Destroy(meshAnimator.gameObject, zombieCenter.deathDestroyDelay);
 	}

@@ -197,7 +197,7 @@ public class BusRoadInfo : MonoBehaviour {
     {
         
         CancelInvoke("NextPeople");
-        for (int i = nowindex++; i < getOffList.Count; i++)
+        for (int i = ++nowindex; i < getOffList.Count; i++)
         {
 
             getOffList[i].StartWalkToTarget();
@@ -205,15 +205,14 @@ public class BusRoadInfo : MonoBehaviour {
         }
         for (int i = 0; i < getOffList.Count; i++)
         {
-            // hasGetOffList accumulates across stops but is indexed from zero here, so only its
-            // first entries are checked.
-            if (hasGetOffList[i].walkToTarget) { hasGetOffList[i].SkipWalk(); }
+            if (getOffList[i].walkToTarget) { getOffList[i].SkipWalk(); }
         }
         nowindex++;
 
 
         
-        if (nowindex < getOffList.Count)
+        // The timed NextPeople calls were cancelled, so the get-off ends here unless it already has.
+        if (getOffList.Count > 0)
         {
             EndGetOff();
             nowindex = getOffList.Count;

@@ -219,6 +219,11 @@ public class ActorTests
         Assert.Equal("FallBack01", mesh.currentAnimation.name);
         Assert.DoesNotContain(z, area.zombieList);
         Assert.True(z.hurtAudioSource.isPlaying);
+        // Once the hurt clip has ended, a second vehicle touching the body does not run the death again.
+        z.hurtAudioSource.Stop();
+        Box("Bus2", z.transform.position, Vector3.one, 8);
+        Host.Step();
+        Assert.False(z.hurtAudioSource.isPlaying);
         Host.RunFor(2.1f);
         Assert.True(z == null);
         Assert.True(mesh != null && mesh.transform.parent.name == "ZombieCenter");
@@ -477,18 +482,20 @@ public class ActorTests
         path.aiControl = ai;
         path.middlePointCondition = new AiPointCondition { maxMotorInput = 0.5f, brakeEnable = false, speedDownDistacne = 4, stopMaxDistance = 3, stopMaxSpeed = 100 };
         path.finalPointCondition = new AiPointCondition { maxMotorInput = 0.5f };
-        path.pathPoint = new List<Transform> { Point(0, 25), Point(15, 45), Point(15, 75) };
+        // A point listed twice is passed at each of its places.
+        Transform twice = Point(15, 45);
+        path.pathPoint = new List<Transform> { Point(0, 25), twice, twice, Point(15, 75) };
         Host.Step();
         path.BeginAiPathControl();
         Assert.False(rcc.canControl);
         Assert.True(rcc.AIController);
 
         var seen = new HashSet<int>();
-        for (int i = 0; i < 2000 && path.currentPointIndex < 3; i++) { Host.Step(); seen.Add(path.currentPointIndex); }
-        Assert.Equal(new[] { 0, 1, 2, 3 }, seen.OrderBy(x => x));
+        for (int i = 0; i < 2000 && path.currentPointIndex < 4; i++) { Host.Step(); seen.Add(path.currentPointIndex); }
+        Assert.Equal(new[] { 0, 1, 2, 3, 4 }, seen.OrderBy(x => x));
         Assert.False(ai.inActionState || ai.enabled || rcc.AIController);
         Assert.True(rcc.canControl);
-        Assert.True(Flat(rcc.transform.position, path.pathPoint[2].position) <= 2);
+        Assert.True(Flat(rcc.transform.position, path.pathPoint[3].position) <= 2);
         Assert.Equal(Vector3.zero, rcc.Rigidbody.velocity);
         Assert.Empty(Host.Exceptions);
     }

@@ -71,6 +71,9 @@ public class LevelTests
             Assert.Equal(0, rule.currentFee);
         }
         Assert.True(rule.iswin);
+        // Each passenger's get-on and get-off sounds play once.
+        Assert.Equal(2, MasterAudio.PlayedSounds.Count(s => s == "GetOn"));
+        Assert.Equal(2, MasterAudio.PlayedSounds.Count(s => s == "GetOff"));
         Assert.True(LevelScene.WaitFor(() => rule.uiCtrl.win.activeSelf));
         Assert.Equal(0, Time.timeScale);
 
@@ -208,6 +211,42 @@ public class LevelTests
         Assert.Equal("ingameDay", Application.loadedLevelName);
         CarParkGameRule.instanse.OnMenu();
         Assert.True(LevelScene.WaitFor(() => Application.loadedLevelName == "Cover", 10));
+        Assert.Empty(Host.Exceptions);
+    }
+
+    [Fact]
+    public void RidersGetOffOneByOne_AndSkipAtALaterStopEndsItsOwnRiders()
+    {
+        CarParkGameRule rule = StartLevel();
+        BusRoadInfo info = rule.busRoadInfo;
+        DancePeople[] riders = new DancePeople[4];
+        for (int i = 0; i < 4; i++)
+        {
+            riders[i] = ((GameObject)Object.Instantiate(Resources.Load("People/Passenger"))).GetComponent<DancePeople>();
+            riders[i].transform.position = rule.userCar.transform.position;
+        }
+        info.getOffList.AddRange(new[] { riders[0], riders[1] });
+        Assert.True(LevelScene.DriveInto(Bay(rule, 0)));
+        Assert.True(LevelScene.WaitFor(() => info.getOffList.Count == 0));
+        Assert.Equal(new[] { riders[0], riders[1] }, info.hasGetOffList);
+        Assert.True(LevelScene.WaitFor(() => rule.userCar.canControl));
+        Assert.True(LevelScene.DriveInto(Bay(rule, 0, true)));
+        Assert.True(LevelScene.WaitFor(() => rule.userCar.canControl));
+
+        // At the next stop skip ends its riders' walk, each counted once, and the get-off ends.
+        info.getOffList.AddRange(new[] { riders[2], riders[3] });
+        Assert.True(LevelScene.DriveInto(Bay(rule, 1)));
+        Assert.True(LevelScene.WaitFor(() => rule.uiCtrl.skipButton.gameObject.activeSelf, 60));
+        Assert.True(riders[2].walkToTarget);
+        rule.OnSkipButtonClick();
+        Assert.True(LevelScene.WaitFor(() => rule.userCar.canControl, 100));
+        Assert.False(riders[2].walkToTarget || riders[3].walkToTarget);
+        Assert.Empty(info.getOffList);
+        Assert.Equal(riders, info.hasGetOffList);
+        // The stop ends once: its drop-off bay is next.
+        LevelScene.Step(100);
+        Assert.False(rule.iswin);
+        Assert.True(Bay(rule, 1, true).gameObject.activeSelf);
         Assert.Empty(Host.Exceptions);
     }
 

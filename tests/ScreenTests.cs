@@ -255,6 +255,10 @@ public class ScreenTests
         Assert.Equal(-800f, ls.pageSelect.content.anchoredPosition.x);
         PagePoint1 points = UnityEngine.Object.FindObjectOfType<PagePoint1>();
         Assert.Equal(new[] { Dark, Lit, Dark }, points.points.Select(p => p.sprite));
+        // Built again, the points are not doubled.
+        points.Creat();
+        Host.Step();
+        Assert.Equal(new[] { Dark, Lit, Dark }, points.points.Select(p => p.sprite));
 
         UITween day = UnityEngine.Object.FindObjectOfType<UITween>();
         Assert.True(Shown(day));

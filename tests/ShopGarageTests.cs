@@ -154,6 +154,16 @@ public class ShopGarageTests
         Assert.Equal("paint_blue", show.body.GetTexture("_MainTex").name);
         Assert.Equal("wheel_chrome", show.wheel.GetTexture("_MainTex").name);
 
+        // Car2 chosen, the first car again before the swap, then car2 once more: car2 is shown.
+        garage.NextCar();
+        Host.Step(2);
+        garage.PreCar();
+        Host.RunFor(3f);
+        Assert.True(garage.carShows[0].activeSelf);
+        garage.NextCar();
+        Host.RunFor(3f);
+        Assert.True(garage.carShows[1].activeSelf);
+
         garage.OnPlay();
         Host.RunFor(1.5f);
         Assert.Equal("LevelSelect", Application.loadedLevelName);
@@ -287,6 +297,16 @@ public class ShopGarageTests
         Assert.Equal("paint_red", body.GetTexture("_MainTex").name);
         Host.Step();
         Assert.Equal(1.75f, bus.car.RearLeftWheelCollider.forwardFriction.stiffness);
+
+        // With the player's paint and wheel the only ones left, the barrier takes them.
+        GDECarData car1 = Car1();
+        car1.paint_list.RemoveAt(1);
+        car1.Set_paint_list();
+        car1.wheel_list.RemoveAt(1);
+        car1.Set_wheel_list();
+        barrier = BuildBus("Barrier2", true, body, wheel, out r);
+        Assert.Equal("paint_red", barrier.bodyInstance.GetTexture("_MainTex").name);
+        Assert.Equal("wheel_black", barrier.wheelInstance.GetTexture("_MainTex").name);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -313,11 +333,21 @@ public class ShopGarageTests
         LevelScene.BuildLevel();
         CarParkGameRule rule = CarParkGameRule.instanse;
         rule.player = Go("Hero");
+        rule.player.AddComponent<BoxCollider>();
+        rule.player.transform.position = new Vector3(30, 1, 7);
         GameObject car = RideableCar();
         RideTriger ride = Go("RideTriger", car.transform).AddComponent<RideTriger>();
         ride.car = car;
-        ride.transform.position = new Vector3(3, 0, 7);
+        ride.transform.position = new Vector3(3, 1, 7);
+        ride.gameObject.AddComponent<BoxCollider>().isTrigger = true;
         Host.Step(5);
+        // Away from the trigger the keys do nothing.
+        Press(KeyCode.V);
+        Host.RunFor(1.1f);
+        Assert.True(rule.player.activeSelf);
+        Assert.False(car.GetComponent<RCCCarControllerV2>().canControl);
+        rule.player.transform.position = new Vector3(3, 1, 7);
+        Host.Step(2);
         Press(KeyCode.V);
         Host.RunFor(0.5f);
         Assert.True(rule.player.activeSelf);
@@ -332,7 +362,7 @@ public class ShopGarageTests
         Press(KeyCode.C);
         Host.RunFor(1.1f);
         Assert.True(rule.player.activeSelf);
-        Assert.Equal(new Vector3(3, 0, 7), rule.player.transform.position);
+        Assert.Equal(new Vector3(3, 1, 7), rule.player.transform.position);
         Assert.Same(rule.player.transform, rule.followCamera.target);
         Assert.Equal("Camera1", rule.followCamera.cameraName);
         Assert.False(car.GetComponent<VehicleController>().isCanUse);
@@ -342,8 +372,18 @@ public class ShopGarageTests
         // GoUpTriger switches its car the same way.
         Host.Reset();
         car = RideableCar();
-        Go("GoUp").AddComponent<GoUpTriger>().car = car;
+        GoUpTriger goUp = Go("GoUp").AddComponent<GoUpTriger>();
+        goUp.car = car;
+        goUp.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        GameObject hero = Go("Hero");
+        hero.AddComponent<BoxCollider>();
+        hero.transform.position = new Vector3(30, 0, 0);
         Host.Step();
+        Press(KeyCode.V);
+        Host.RunFor(1.1f);
+        Assert.False(car.GetComponent<RCCCarControllerV2>().canControl);
+        hero.transform.position = Vector3.zero;
+        Host.Step(2);
         Press(KeyCode.V);
         Host.RunFor(1.1f);
         Assert.True(car.GetComponent<RCCCarControllerV2>().canControl);

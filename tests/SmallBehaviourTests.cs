@@ -262,6 +262,8 @@ public class SmallBehaviourTests
         var hand = Go("HandTarget", null, new Vector3(1, 2, 3)).AddComponent<MeshRenderer>();
         var foot = Go("FootTarget").AddComponent<MeshRenderer>();
         var elbow = Go("ElbowTarget", null, new Vector3(0, 1, 0)).transform;
+        // An entry without a target is skipped, and the ones after it are still hidden.
+        ik.iKConfigures.Add(new IKConfigure { ikActive = true, targetIk = AvatarIKGoal.LeftHand });
         ik.iKConfigures.Add(new IKConfigure { ikActive = true, targetIk = AvatarIKGoal.LeftHand, targetTransform = hand.transform, weight = 0.7f });
         ik.iKConfigures.Add(new IKConfigure { ikActive = false, targetIk = AvatarIKGoal.RightFoot, targetTransform = foot.transform });
         ik.iKHintConfigures.Add(new IKHintConfigure { ikActive = true, targetIkHint = AvatarIKHint.LeftElbow, targetTransform = elbow, weight = 0.4f });

@@ -310,6 +310,10 @@ public class ToolTests
         Assert.Same(data.dotSpriteArray[0], font.elementImages[1].sprite);
         Assert.Same(data.numberSpriteArray[5], font.elementImages[2].sprite);
         Assert.Equal(0.8f, font.transform.localScale.x, 3);
+        // In a text shorter than the slots, the leading zero is hidden in the slot that shows it.
+        font.SetText("05");
+        Assert.False(font.elements[1].activeSelf);
+        Assert.True(font.elements[2].activeSelf);
         Assert.Empty(Host.Exceptions);
     }
 
@@ -323,6 +327,7 @@ public class ToolTests
         gauge.currentImage = Img("Current");
         gauge.targetImage = Img("Target");
         gauge.currentPoleImage = Img("Pole");
+        gauge.targetPoleImage = Img("TargetPole");
         gauge.colorChangeImage = Img("Tint");
         gauge.warningImage = Img("Warning");
         gauge.normalColor = Color.green;
@@ -336,6 +341,8 @@ public class ToolTests
 
         gauge.Init(100, 60);
         Assert.Equal(0.6f, gauge.targetImage.fillAmount, 3);
+        Near(new Vector3(60, 0, 0), gauge.targetPoleImage.rectTransform.localPosition);
+        Near(Vector3.zero, gauge.currentPoleImage.rectTransform.localPosition);
         gauge.FreshInfo(80);
         Host.Step();
         Assert.Equal("80/60t", gauge.text.text);
