@@ -32,7 +32,7 @@ public class ActorTests
 
     static float Flat(Vector3 a, Vector3 b) { a.y = b.y = 0; return Vector3.Distance(a, b); }
 
-    // ---- job 16: the hero ----
+    // ---- the hero ----
 
     static HeroPlayer Hero(Vector3 pos, out Animator anim)
     {
@@ -115,7 +115,7 @@ public class ActorTests
         Assert.Empty(Host.Exceptions);
     }
 
-    // ---- job 17: zombies ----
+    // ---- zombies ----
 
     static ZombieControl Zombie(params string[] clips)
     {
@@ -339,7 +339,7 @@ public class ActorTests
         Assert.Empty(Host.Exceptions);
     }
 
-    // ---- job 18: traffic cars ----
+    // ---- traffic cars ----
 
     static CurvySpline Spline(string name, params Vector3[] points)
     {
@@ -452,7 +452,7 @@ public class ActorTests
         Assert.Empty(Host.Exceptions);
     }
 
-    // ---- job 19: AI driving ----
+    // ---- AI driving ----
 
     static RCCCarControllerV2 AiCar(Vector3 pos, out VehiclePositionAiControl ai)
     {

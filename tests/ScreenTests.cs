@@ -72,7 +72,7 @@ public class ScreenTests
         return d;
     }
 
-    // ---- job 1: cover and settings
+    // ---- cover and settings
 
     static Cover CoverScene(string helpTweenName = null)
     {
@@ -161,7 +161,7 @@ public class ScreenTests
         Assert.Equal("Garage", Loading.loadName);
     }
 
-    // ---- job 2: help
+    // ---- help
 
     [Fact]
     public void Help_ShowsItsPanel_AndLevelButtonLeadsToLevelSelect()
@@ -181,7 +181,7 @@ public class ScreenTests
         Assert.Empty(Host.Exceptions);
     }
 
-    // ---- job 3: level select
+    // ---- level select
 
     static LevelSelect LevelSelectScene()
     {
@@ -305,7 +305,7 @@ public class ScreenTests
         Assert.Equal(9, Main.Sington().GetUserData().nowlevel);
     }
 
-    // ---- job 9: coins label
+    // ---- coins label
 
     static Coins CoinsLabel()
     {
@@ -361,7 +361,7 @@ public class ScreenTests
         Assert.Equal("5000", coins.text.text);
     }
 
-    // ---- job 10: daily bonus
+    // ---- daily bonus
 
     static readonly int[] Bonus = { 10, 20, 30, 40, 50 };
 
@@ -452,7 +452,7 @@ public class ScreenTests
         }
     }
 
-    // ---- job 12: control-type choice
+    // ---- control-type choice
 
     static CtrlChoose Chooser(bool withMenu)
     {
@@ -516,7 +516,7 @@ public class ScreenTests
         Assert.Empty(Host.Exceptions);
     }
 
-    // ---- job 13: sound settings and background music
+    // ---- sound settings and background music
 
     [Fact]
     public void SoundSetting_SavedOffShown_TogglesSave_BgmFollowsScene()
@@ -553,7 +553,7 @@ public class ScreenTests
         Assert.Empty(Host.Exceptions);
     }
 
-    // ---- job 14: exit dialog on the back key
+    // ---- exit dialog on the back key
 
     static int Dialogs()
     {

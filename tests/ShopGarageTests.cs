@@ -50,7 +50,7 @@ public class ShopGarageTests
     }
 
     [Fact]
-    public void Job8_ShopPaysCoinsOnlyWhenBilledAndRemovesAds()
+    public void ShopPaysCoinsOnlyWhenBilledAndRemovesAds()
     {
         Host.Reset();
         Host.RegisterScene("Menu", () => { GameObject g = Go("RemoveAd"); g.AddComponent<Image>(); g.AddComponent<RemoveAdButton>(); });
@@ -104,7 +104,7 @@ public class ShopGarageTests
     }
 
     [Fact]
-    public void Job11_GarageSwitchesBuysAndPaintsTheCars()
+    public void GarageSwitchesBuysAndPaintsTheCars()
     {
         Host.Reset();
         Host.RegisterScene("LevelSelect", () => { });
@@ -179,7 +179,7 @@ public class ShopGarageTests
     }
 
     [Fact]
-    public void Job11_TurntableHidesTheOldCarBeforeTheSwap()
+    public void TurntableHidesTheOldCarBeforeTheSwap()
     {
         Host.Reset();
         Garage garage = Go("Garage").AddComponent<Garage>();
@@ -228,7 +228,7 @@ public class ShopGarageTests
     }
 
     [Fact]
-    public void Job11_ClonedItemListRebuildsOnePerItem()
+    public void ClonedItemListRebuildsOnePerItem()
     {
         Host.Reset();
         GDECarData car1 = Car1();
@@ -277,7 +277,7 @@ public class ShopGarageTests
     }
 
     [Fact]
-    public void Job11_BusPaintComesFromCarData()
+    public void BusPaintComesFromCarData()
     {
         Host.Reset();
         Material body = new Material(Shader.Find("Standard")), wheel = new Material(Shader.Find("Standard"));
@@ -326,7 +326,7 @@ public class ShopGarageTests
     }
 
     [Fact]
-    public void Job15_KeysVAndCRideAndLeaveACarThroughTheFade()
+    public void KeysVAndCRideAndLeaveACarThroughTheFade()
     {
         Host.Reset();
         LevelScene.Register();
@@ -395,7 +395,7 @@ public class ShopGarageTests
     }
 
     [Fact]
-    public void Job25_HouseAdAndSocialButtonsOpenTheirLinks()
+    public void HouseAdAndSocialButtonsOpenTheirLinks()
     {
         Host.Reset();
         string server = AdServer.Start();

@@ -5,7 +5,7 @@ using UnityStandardAssets.CrossPlatformInput;
 using GameDataEditor.MiniJSON;
 using Xunit;
 
-// Job 27: the small behaviours, grouped by what they do, each started as its scene starts it.
+// The small behaviours, grouped by what they do, each started as its scene starts it.
 public class SmallBehaviourTests
 {
     static GameObject Go(string name, Transform parent = null, Vector3 pos = default(Vector3))
