@@ -32,7 +32,7 @@ public class AICar : MonoBehaviour {
     public Rigidbody aiRigidbody;
     public Collider aiCollider;
 
-    Vector3 vec3 = Vector3.zero;
+    Vector3 localTarget = Vector3.zero;
 	// Use this for initialization
 	void Start () {
         CheckComponent();
@@ -79,18 +79,18 @@ public class AICar : MonoBehaviour {
 	{
 		if(!isGhost)
 		{
-            vec3 = transform.InverseTransformPoint(targetPosition);
+            localTarget = transform.InverseTransformPoint(targetPosition);
             // Atan(x/z) is the heading error toward the target. When the target is behind (z<0),
             // the car turns at the full steer rate toward the target's side to come around.
-            if (vec3.z >= 0)
+            if (localTarget.z >= 0)
             {
                 transform.Translate(0, 0, speed * Time.deltaTime);
-                transform.Rotate(0, Mathf.Atan(vec3.x / vec3.z) * steerSpeed * Time.deltaTime, 0);
+                transform.Rotate(0, Mathf.Atan(localTarget.x / localTarget.z) * steerSpeed * Time.deltaTime, 0);
             }
             else
             {
                 transform.Translate(0, 0, speed * Time.deltaTime);
-                transform.Rotate(0, Mathf.Sign(vec3.x) * steerSpeed * Time.deltaTime, 0);
+                transform.Rotate(0, Mathf.Sign(localTarget.x) * steerSpeed * Time.deltaTime, 0);
             }
 
             for (int i = 0; i < wheels.Length; i++)

@@ -53,7 +53,7 @@ public class AnimatorIKControl : MonoBehaviour
     /// Entries without a targetTransform or without a MeshRenderer are skipped.
     /// Hint targets are never hidden or shown.
     /// </summary>
-    void ToggleTargetTransformRender(bool flag)
+    void ToggleTargetTransformRender(bool visible)
     {
         for (int i = 0; i < iKConfigures.Count; i++)
         {
@@ -61,7 +61,7 @@ public class AnimatorIKControl : MonoBehaviour
             MeshRenderer targetRender = iKConfigures[i].targetTransform.GetComponent<MeshRenderer>();
             if (targetRender != null)
             {
-                targetRender.enabled = flag;
+                targetRender.enabled = visible;
             }
         }
     }

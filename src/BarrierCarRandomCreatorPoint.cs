@@ -45,7 +45,7 @@ public class BarrierCarRandomCreatorPoint : MonoBehaviour
         resultObject.transform.position = targetInfo.position;
         // The layer mask goes in as its bit value, not a layer index; the car's rotation is
         // already set before this ground adjustment.
-        resultObject.transform.position = SetGroundPosition.GetGroundPosition(resultObject.transform.position, groundDetectOffset, (int)groundLayer);
+        resultObject.transform.position = SetGroundPosition.GetGroundPosition(resultObject.transform.position, groundDetectOffset, groundLayer);
         
         return resultObject;
     }

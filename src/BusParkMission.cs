@@ -55,7 +55,7 @@ public class BusParkMission : MonoBehaviour {
         GameObject result = null;
         if (result == null)
         {
-            result = GameObject.Instantiate(targetPrefab) as GameObject;
+            result = GameObject.Instantiate(targetPrefab);
 
         }
         result.transform.parent = transform.parent;
@@ -66,10 +66,10 @@ public class BusParkMission : MonoBehaviour {
         return result;
     }
 
-    void ParkOK(GameObject obj)
+    void ParkOK(GameObject parkedBus)
     {
         SoundsStmosphere.Instance.PlayRandomGetOnSounds();
-        info = obj.GetComponent<BusRoadInfo>();
+        info = parkedBus.GetComponent<BusRoadInfo>();
         info.ParkOK(this);
         // Boarding runs in walkTime order, starting with the quickest walker, each one released
         // after an interval that gets shorter for slower walkers.

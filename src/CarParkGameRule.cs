@@ -126,18 +126,18 @@ public class CarParkGameRule : MonoBehaviour {
         }
         // The bus is spawned carUpOffset above the start point so it does not start intersecting
         // the ground.
-        GameObject temp = (GameObject)Instantiate(Resources.Load("Bus/" + Main.Sington().GetUserData().nowcar), this.levelCreator.startPoint.transform.position +Vector3.up *carUpOffset  , this.levelCreator.startPoint.transform.rotation);
-        this.userCar = temp.GetComponent<RCCCarControllerV2>();
+        GameObject busObject = (GameObject)Instantiate(Resources.Load("Bus/" + Main.Sington().GetUserData().nowcar), this.levelCreator.startPoint.transform.position +Vector3.up *carUpOffset  , this.levelCreator.startPoint.transform.rotation);
+        this.userCar = busObject.GetComponent<RCCCarControllerV2>();
 
-        this.busRoadInfo = temp.GetComponentInChildren<BusRoadInfo>();
+        this.busRoadInfo = busObject.GetComponentInChildren<BusRoadInfo>();
         // The car is hidden at once and shown after carEnableDelay seconds; the call ignores
         // timeScale, so a pause does not hold it back.
         ToggleCar(false);
         DOVirtual.DelayedCall(carEnableDelay, () => { ToggleCar(true); }, false);
         this.levelCreator.startPoint.SetActive(false);
         this.arrowPositionList = this.userCar.gameObject.GetComponentInChildren<ArrowPositionList>();
-        this.trafficCtrlCenter.playerTarget = temp.transform;
-        npcCenter.playerTarget = temp.transform;
+        this.trafficCtrlCenter.playerTarget = busObject.transform;
+        npcCenter.playerTarget = busObject.transform;
 
         // Boarding stops, drop-off stops and the spawn point are collected so that the NPC center
         // can cull barrier areas near them.
@@ -150,7 +150,7 @@ public class CarParkGameRule : MonoBehaviour {
         {
             noBarrierList.Add(levelCreator.motorGetOffAreaList[j].transform.position);
         }
-        noBarrierList.Add(temp.transform.position);
+        noBarrierList.Add(busObject.transform.position);
 
 
         npcCenter.InitNpcAreaListBarrierTypes();
@@ -175,11 +175,11 @@ public class CarParkGameRule : MonoBehaviour {
         },true);
     }
 
-    public void ToggleCar(bool flag)
+    public void ToggleCar(bool active)
     {
         if (this.userCar != null)
         {
-            this.userCar.gameObject.SetActive(flag);
+            this.userCar.gameObject.SetActive(active);
         }
     }
     public void ShowCurrentMissionGetOff()
@@ -193,7 +193,7 @@ public class CarParkGameRule : MonoBehaviour {
     /// </summary>
     public bool ShowNextMissionGetOn()
     {
-        bool flag = false;
+        bool hasNextMission = false;
         this.currentMissionIndex++;
         if (this.currentMissionIndex < this.levelCreator.motorGetOnAreaList.Count)
         {
@@ -203,9 +203,9 @@ public class CarParkGameRule : MonoBehaviour {
             // Clamped, so a level with fewer time entries than stops reuses the last entry, for
             // example with 2 entries mission 4 gets entry 1.
             this.time = this.currentLevelData.missionTimeList[Mathf.Clamp(this.currentMissionIndex, 0, this.currentLevelData.missionTimeList.Count - 1)];
-            flag = true;
+            hasNextMission = true;
         }
-        return flag;
+        return hasNextMission;
     }
 
     void ShowTip1()
@@ -429,8 +429,7 @@ public class CarParkGameRule : MonoBehaviour {
         // area is shown.
         if (hasShowCurrentGetOff())
         {
-            bool mission = ShowNextMissionGetOn();
-            if (!mission)
+            if (!ShowNextMissionGetOn())
             {
                 MissionComplete(null);
             }
@@ -544,11 +543,11 @@ public class CarParkGameRule : MonoBehaviour {
         // first such car.
         for (int i = 0; i < carNames.Count; i++)
         {
-            GameDataEditor.GDECarData t;
-            DictionaryExtensions.TryGetCustom(GDEDataManager.DataDictionary, carNames[i], out t);
-            if (!t.isunlcok)
+            GameDataEditor.GDECarData carData;
+            DictionaryExtensions.TryGetCustom(GDEDataManager.DataDictionary, carNames[i], out carData);
+            if (!carData.isunlcok)
             {
-                if (Main.Sington().GetUserData().money >= t.money)
+                if (Main.Sington().GetUserData().money >= carData.money)
                 {
                     DG.Tweening.DOVirtual.DelayedCall(delay, () => { UITween.ShowTween("ToBuyNewCar"); }, true);
                     break;
@@ -646,11 +645,9 @@ public class CarParkGameRule : MonoBehaviour {
     [ContextMenu("MissionLeftCount")]
     public int MissionLeftCount()
     {
-        int missionLeftCount = 0;
         // Because currentMissionIndex starts at -1 before the first stop, the count can be one
         // more than the stop count until that stop is shown, then clamped to the list size.
-        missionLeftCount = Mathf.Clamp(levelCreator.motorGetOnAreaList.Count - currentMissionIndex, 0, levelCreator.motorGetOnAreaList.Count);
-        return missionLeftCount;
+        return Mathf.Clamp(levelCreator.motorGetOnAreaList.Count - currentMissionIndex, 0, levelCreator.motorGetOnAreaList.Count);
     }
 
     public void ChangeCameraByName(string targetCameraName, bool ignoreTimedeltaTime = false)
@@ -740,14 +737,14 @@ public class CarParkGameRule : MonoBehaviour {
     /// </summary>
     public bool AddGameObjectToDestroylist(GameObject targetObject)
     {
-        bool flag = false;
+        bool added = false;
         ExtensityMethod.ClearNullItem<GameObject>(ref collisionDestroyList);
         if (!collisionDestroyList.Contains(targetObject))
         {
             collisionDestroyList.Add(targetObject);
-            flag = true;
+            added = true;
         }
-        return flag;
+        return added;
     }
     public void OnCollisionEnterbarrier(Collision collision, Vector3 relativeVelocity)
     {

@@ -290,21 +290,21 @@ public class CarParkUICtrl : MonoBehaviour
     /// <summary>
     /// 切换跳过按钮，如果跳过按钮存在的话返回真
     /// </summary>
-    public bool ToggleSkipButton(bool targetFlg)
+    public bool ToggleSkipButton(bool show)
     {
-        bool flg = false;
+        bool hasSkipButton = false;
         if (skipButton != null)
         {
-            skipButton.gameObject.SetActive(targetFlg);
+            skipButton.gameObject.SetActive(show);
             if(controlButtonsRoot != null)
             {
                 // A zero scale hides the controls while the skip button shows, without
                 // deactivating them.
-                controlButtonsRoot.localScale = targetFlg ? Vector3.zero : Vector3.one;
+                controlButtonsRoot.localScale = show ? Vector3.zero : Vector3.one;
             }
-            flg = true;
+            hasSkipButton = true;
         }
-        return flg;
+        return hasSkipButton;
     }
     public RectTransform passagerAngryRectTransform;//显示怒气表情的位置对象
     public string passagerAngryTweenName;//显示的名称

@@ -65,23 +65,23 @@ public class Coins : MonoBehaviour {
     public static string ToSeparatedNumber(string targetString, int targetSeparatedCount = 3,string targetSeparatedString = ",")
     {
         string result = targetString;
-        int temp = 0;
-        int stringLast = targetString.LastIndexOf(".");
+        int digitCount = 0;
+        int pointIndex = targetString.LastIndexOf(".");
 
-        if (stringLast == -1)
+        if (pointIndex == -1)
         {
-            stringLast = targetString.Length;
+            pointIndex = targetString.Length;
         }
 
-        for (int index = (stringLast - 1); index >= 0; index--)
+        for (int index = (pointIndex - 1); index >= 0; index--)
         {
-            temp++;
+            digitCount++;
             // The index != 0 check keeps a separator off the front, so "123456" gives "123,456"
             // and not ",123,456". Inserting at a lower index never shifts the positions still to
             // be visited.
-            if (temp % targetSeparatedCount == 0 && temp != 0 && index != 0)
+            if (digitCount % targetSeparatedCount == 0 && digitCount != 0 && index != 0)
             {
-                Debug.Log("temp : " + temp + " Index : " + index);
+                Debug.Log("temp : " + digitCount + " Index : " + index);
                 result = result.Insert(index, targetSeparatedString);
             }
         }

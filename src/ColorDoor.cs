@@ -9,10 +9,10 @@ public class ColorDoor : MonoBehaviour {
        mat = GetComponent<Renderer>().material;
        // Goes red, then green, then yellow at half brightness; yoyo loops play the colours back in
        // reverse without end.
-       Sequence s = DOTween.Sequence();
-        s.Append(mat.DOColor((Color.red*0.5f),0.3f));
-        s.Append(mat.DOColor((Color.green*0.5f), 0.3f));
-        s.Append(mat.DOColor((Color.yellow*0.5f), 0.3f));
-        s.SetLoops(-1,LoopType.Yoyo).SetEase(Ease.InOutQuad);
+       Sequence sequence = DOTween.Sequence();
+        sequence.Append(mat.DOColor((Color.red*0.5f),0.3f));
+        sequence.Append(mat.DOColor((Color.green*0.5f), 0.3f));
+        sequence.Append(mat.DOColor((Color.yellow*0.5f), 0.3f));
+        sequence.SetLoops(-1,LoopType.Yoyo).SetEase(Ease.InOutQuad);
 	}
 }

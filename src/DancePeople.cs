@@ -39,7 +39,7 @@ public class DancePeople : MonoBehaviour {
     /// </summary>
     public float CaculateWalkTime()
     {
-        float temp = 0;
+        float totalDistance = 0;
         Vector3 tempDistance = Vector3.zero;
         for (int index = nowPoint; index < walkPoints.Length; index++)
         {
@@ -52,10 +52,10 @@ public class DancePeople : MonoBehaviour {
                 tempDistance = walkPoints[index].position - walkPoints[index - 1].position;
             }
             tempDistance.y = 0;
-            temp += tempDistance.magnitude;
+            totalDistance += tempDistance.magnitude;
         }
 
-        walkTime = temp / walkForwardSpeed;
+        walkTime = totalDistance / walkForwardSpeed;
 
         return walkTime;
     }
@@ -301,7 +301,7 @@ public class DancePeople : MonoBehaviour {
     /// </summary>
     public Vector3 GetGroundPosition(Vector3 sourcePosition)
     {
-       return SetGroundPosition.GetGroundPosition(sourcePosition, groundDetectOffset, (int)groundLayer.value);
+       return SetGroundPosition.GetGroundPosition(sourcePosition, groundDetectOffset, groundLayer.value);
     }
 
     public bool HasGetOn()

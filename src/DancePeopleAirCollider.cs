@@ -64,11 +64,11 @@ public class DancePeopleAirCollider : MonoBehaviour
         ToggleAirColliders(false);
     }
 
-    public void ToggleAirColliders(bool targetFlag)
+    public void ToggleAirColliders(bool targetEnabled)
     {
         for (int i = 0; i < peopleColliders.Count; i++)
         {
-            peopleColliders[i].enabled = targetFlag;
+            peopleColliders[i].enabled = targetEnabled;
         }
     }
 

@@ -18,11 +18,11 @@ public class FinalParkMission : MonoBehaviour
     }
 
     /// <summary>
-    /// Entry point once parked; obj must carry a BusRoadInfo.
+    /// Entry point once parked; parkedBus must carry a BusRoadInfo.
     /// </summary>
-    void ParkOK(GameObject obj)//info initialized
+    void ParkOK(GameObject parkedBus)//info initialized
     {
-        info = obj.GetComponent<BusRoadInfo>();
+        info = parkedBus.GetComponent<BusRoadInfo>();
         info.FinalParkOK(this);
         nowindex = 0;
 

@@ -51,9 +51,9 @@ public class ImageNumberFontData : MonoBehaviour {
 	/// <summary>
 	/// Returns null instead of throwing for an out-of-range index.
 	/// </summary>
-	public Sprite GetSourceSprite (List<Sprite> array, int targetCharIndex) {
-		if (targetCharIndex >= 0 && targetCharIndex < array.Count) {
-			return array [targetCharIndex];
+	public Sprite GetSourceSprite (List<Sprite> sprites, int targetCharIndex) {
+		if (targetCharIndex >= 0 && targetCharIndex < sprites.Count) {
+			return sprites [targetCharIndex];
 		} else {
 			return null;
 		}

@@ -155,7 +155,7 @@ public class LevelCreator : MonoBehaviour
         GameObject newObject = null;
         if (newObject == null)
         {
-            newObject = GameObject.Instantiate(targetPrefab) as GameObject;
+            newObject = GameObject.Instantiate(targetPrefab);
         }
         newObject.transform.rotation = targetPoint.transform.rotation;
         if (useParkAreaPosition)
@@ -293,7 +293,7 @@ public class LevelCreator : MonoBehaviour
         GameObject newObject = null;
         if (newObject == null)
         {
-            newObject = GameObject.Instantiate(targetPrefab) as GameObject;
+            newObject = GameObject.Instantiate(targetPrefab);
         }
 
         newObject.transform.parent = transform;

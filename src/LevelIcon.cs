@@ -62,8 +62,7 @@ public class LevelIcon : MonoBehaviour {
         // Locked icons still play the click sound but start nothing.
         if (!islock)
         {
-            var userData = Main.Sington().GetUserData();
-            userData.nowlevel = level;
+            Main.Sington().GetUserData().nowlevel = level;
             CarParkGameRule.LoadCurrentLevel();
             // The event label is "Level" plus the number, e.g. "Level7".
             GoogleAnalytics.Client.SendEventHit("PlayLevel", "Level" + level, "money", 0);

@@ -90,17 +90,17 @@ public class LevelMap : MonoBehaviour {
 
 	public void SearchChildrenTrashPointList (Transform target, ref List<MotorMissionPoint> resultList) {
 		for (int i = 0; i < target.childCount; i++) {
-			Transform temp = target.GetChild (i);
-			MotorMissionPoint tempComponent = temp.gameObject.GetComponent<MotorMissionPoint> ();
+			Transform child = target.GetChild (i);
+			MotorMissionPoint childPoint = child.gameObject.GetComponent<MotorMissionPoint> ();
 
-			if (tempComponent != null) {
+			if (childPoint != null) {
 				// A point is kept only when its direct parent's name contains parentKeyStr. The
 				// children of a found point are not searched.
 				if (target.name.Contains(parentKeyStr)) {
-					resultList.Add (tempComponent);
+					resultList.Add (childPoint);
 				}
 			} else {
-				SearchChildrenTrashPointList (temp, ref resultList);
+				SearchChildrenTrashPointList (child, ref resultList);
 			}
 		}
 	}

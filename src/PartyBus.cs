@@ -88,9 +88,9 @@ public class PartyBus : MonoBehaviour
                    parintList.Remove(cardata.nowpaint);
             }
                 // The result is always in 0..Count-1; with 4 paints, Random.Range(0, 400) % 4.
-                int ra = Random.Range(0, parintList.Count * 100) % parintList.Count;
+                int randomIndex = Random.Range(0, parintList.Count * 100) % parintList.Count;
 
-                bodyPath = parintList[ra].resouce;
+                bodyPath = parintList[randomIndex].resouce;
 
                 // A per-object copy, so the random texture touches only this barrier's renderers.
                 bodyInstance = new Material(body);

@@ -11,8 +11,8 @@ public class Replace : MonoBehaviour
         // Drops to y = 0, spawns replaceObj in its place under the same parent, then removes
         // itself.
         transform.position = new Vector3(transform.position.x, 0, transform.position.z);
-        GameObject obj = (GameObject)Instantiate(replaceObj, transform.position, transform.rotation);
-        obj.transform.parent = transform.parent;
+        GameObject replacement = Instantiate(replaceObj, transform.position, transform.rotation);
+        replacement.transform.parent = transform.parent;
         Destroy(gameObject);
     }
 }

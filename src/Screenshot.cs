@@ -96,13 +96,13 @@ public class Screenshot : MonoBehaviour
     }
     public static string GetFileName()
     {
-        System.DateTime d = System.DateTime.Now;
-        string tempStr = string.Empty;
-        tempStr += GetSceneName();
+        System.DateTime now = System.DateTime.Now;
+        string fileName = string.Empty;
+        fileName += GetSceneName();
         // Fields are not zero-padded and there is no separator after the scene name, so 9 shows as
         // "9".
-        tempStr += (d.Year + "-" + d.Month + "-" + d.Day + "-" + d.Hour + "-" + d.Minute + "-" + d.Second);
-        return tempStr;
+        fileName += (now.Year + "-" + now.Month + "-" + now.Day + "-" + now.Hour + "-" + now.Minute + "-" + now.Second);
+        return fileName;
     }
 
     public static string GetPreFileLocation()
@@ -119,8 +119,8 @@ public class Screenshot : MonoBehaviour
 
     public static string GetSceneName()
     {
-        string tempStr = string.Empty;
-        tempStr += Application.loadedLevelName;
-        return tempStr;
+        string sceneName = string.Empty;
+        sceneName += Application.loadedLevelName;
+        return sceneName;
     }
 }

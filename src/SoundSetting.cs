@@ -14,14 +14,12 @@ public class SoundSetting : MonoBehaviour
 
         // Toggles are only switched off here, and only when a volume is exactly 0. Otherwise they
         // keep their scene state.
-        var volume = PersistentAudioSettings.MixerVolume;
-        if (volume == 0)
+        if (PersistentAudioSettings.MixerVolume == 0)
         {
             sound.isOn = false;
         }
 
-        var volume2 = PersistentAudioSettings.MusicVolume;
-        if (volume2 == 0)
+        if (PersistentAudioSettings.MusicVolume == 0)
         {
             music.isOn = false;
         }

@@ -16,50 +16,50 @@ public class ZombieArea : MonoBehaviour
 
     public List<ZombieControl> CreateZombies()
     {
-        ZombieControl controlTemp = null;
-        float wantedValue = 0;
+        ZombieControl zombie = null;
+        float randomValue = 0;
         for (int i = 0; i < createPointList.Count; i++)
         {
-            wantedValue = Random.Range(0f, 1f);
+            randomValue = Random.Range(0f, 1f);
             // Each free point spawns with the set probability, capped at half the point count;
             // with 5 points, 5/2 gives at most 2 zombies.
-            if (wantedValue > createdZombiePointProbability || createPointList[i].isOccupied || zombieList.Count >= createPointList.Count/2)
+            if (randomValue > createdZombiePointProbability || createPointList[i].isOccupied || zombieList.Count >= createPointList.Count/2)
             {
                 continue;
             }
-            controlTemp = zombieCenter.zombieLoader.CreateRandomZombie(createPointList[i].transform.position, createPointList[i].transform.rotation.eulerAngles);
-            controlTemp.actionType = zombieCenter.zombieLoader.GetRandomZombieType();
-            controlTemp.zombieArea = this;
-            createPointList[i].currentZombie = controlTemp;
-            controlTemp.zombieTargetPoint = createPointList[i];
-            controlTemp.transform.parent = zombieCenter.transform;
-            zombieCenter.SoundsInitialize(controlTemp);
-            zombieList.Add(controlTemp);
+            zombie = zombieCenter.zombieLoader.CreateRandomZombie(createPointList[i].transform.position, createPointList[i].transform.rotation.eulerAngles);
+            zombie.actionType = zombieCenter.zombieLoader.GetRandomZombieType();
+            zombie.zombieArea = this;
+            createPointList[i].currentZombie = zombie;
+            zombie.zombieTargetPoint = createPointList[i];
+            zombie.transform.parent = zombieCenter.transform;
+            zombieCenter.SoundsInitialize(zombie);
+            zombieList.Add(zombie);
         }
         return zombieList;
     }
 
     public bool CheckIfInRange(bool alwayCheckZombies = true)
     {
-        bool stateFlag = false;
+        bool inRange = false;
         playerDistanceVector = zombieCenter.playerTransform.position - transform.position;
         playerDistanceVector.y = 0;
         // Horizontal distance only, so height differences never put an area out of range.
         if (playerDistanceVector.magnitude > zombieCenter.zombieAreaDistanceRange)
         {
-            stateFlag = false;
+            inRange = false;
         }
         else
         {
             CheckZombieAttackRange();
-            stateFlag = true;
+            inRange = true;
         }
         // With alwayCheckZombies false the state is applied only on change; Update passes false.
-        if (isInRange != stateFlag || alwayCheckZombies)
+        if (isInRange != inRange || alwayCheckZombies)
         {
-            SetRangeState(stateFlag);
+            SetRangeState(inRange);
         }
-        return stateFlag;
+        return inRange;
     }
 
     public void CheckZombieAttackRange()
@@ -80,10 +80,10 @@ public class ZombieArea : MonoBehaviour
         }
     }
 
-    public void SetRangeState(bool stateFlag)
+    public void SetRangeState(bool inRange)
     {
-        isInRange = stateFlag;
-        if (stateFlag)
+        isInRange = inRange;
+        if (inRange)
         {
             // Spawns only when the list is empty, so each area fills once while it is in range.
             if (zombieList.Count < 1)

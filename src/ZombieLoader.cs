@@ -40,9 +40,7 @@ public class ZombieLoader : MonoBehaviour
 
     public ZombieControl CreateRandomZombie()
     {
-        ZombieControl targetControl = GetRandomZombiePrefab();
-        ZombieControl createZombie = Instantiate(targetControl);
-        return createZombie;
+        return Instantiate(GetRandomZombiePrefab());
     }
 
     public ZombieControl CreateRandomZombie(Vector3 targetPosition, Vector3 targetRotation)

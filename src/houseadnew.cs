@@ -32,20 +32,20 @@ public class houseadnew : ZallalinComponent
 
         if (showCount.Length > 0)
         {
-            int t = PlayerPrefs.GetInt(bannerid + saveKey + "Timse", 0);
-            int i = PlayerPrefs.GetInt(bannerid + saveKey + "Index", 0);
-            if (t >= showCount[i])
+            int times = PlayerPrefs.GetInt(bannerid + saveKey + "Timse", 0);
+            int index = PlayerPrefs.GetInt(bannerid + saveKey + "Index", 0);
+            if (times >= showCount[index])
             {
                 PlayerPrefs.SetInt(bannerid + saveKey + "Timse", 0);
-                if (showCount.Length > i + 1)
+                if (showCount.Length > index + 1)
                 {
-                    PlayerPrefs.SetInt(bannerid + saveKey + "Index", i + 1);
+                    PlayerPrefs.SetInt(bannerid + saveKey + "Index", index + 1);
                 }
             }
             else
             {
-                t += 1;
-                PlayerPrefs.SetInt(bannerid + saveKey + "Timse", t);
+                times += 1;
+                PlayerPrefs.SetInt(bannerid + saveKey + "Timse", times);
                 transform.localScale = Vector3.zero;
                 return;
             }
@@ -67,10 +67,10 @@ public class houseadnew : ZallalinComponent
         yield return w;
 
 
-        string[] arr = w.text.Split(new string[] { "-vg-" }, System.StringSplitOptions.None);
-        bannerurl = arr[1].ToString();
+        string[] parts = w.text.Split(new string[] { "-vg-" }, System.StringSplitOptions.None);
+        bannerurl = parts[1].ToString();
 
-        w = new WWW(arr[2].ToString());
+        w = new WWW(parts[2].ToString());
         bannerimg = new Texture2D(300, 250, TextureFormat.RGB24, false);
         yield return w;
 
